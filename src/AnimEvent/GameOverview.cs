@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PribeLor.SmartTvLobby.Gui;
+using PribeLor.SmartTvLobby.Manager;
 using PribeLor.SmartTvLobby.PhoneControl;
 using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
@@ -56,7 +57,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
                 developerUrl.text = value.developerUrl;
                 // The price is hidden unless priceType is "Y", and also for a full game of the
                 // configured OEM; && binds tighter than ||, so both OEM checks must hold together.
-                if (value.priceType != "Y" || Core.ins.OemCode == Core.ins.configs.hienseOemCode && Core.ins.configs.gameOverviews.IsOemFullGame(value.id))
+                if (value.priceType != "Y" || Core.ins.OemCode == Core.ins.configs.obdalinOemCode && Core.ins.configs.gameOverviews.IsOemFullGame(value.id))
                 {
                     price.text = string.Empty;
                 }
@@ -251,7 +252,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
                         {
                             btnType = GameButtonType.DownLoading;
                         }
-                        else if (gameExistStatus == GameExistStatus.NotFound)
+                        else if (gameExistStatus == GameExistStatus.NeverInstall)
                         {
                             btnType = GameButtonType.Download;
                         }
@@ -279,7 +280,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
                     case GameButtonType.Deadline:
                         // Rental buttons appear only for games whose price is shown, the same rule
                         // as the price label.
-                        if (content.priceType != "Y" || core.OemCode == core.configs.hienseOemCode && core.configs.gameOverviews.IsOemFullGame(content.id))
+                        if (content.priceType != "Y" || core.OemCode == core.configs.obdalinOemCode && core.configs.gameOverviews.IsOemFullGame(content.id))
                         {
                             continue;
                         }

@@ -5,7 +5,6 @@ using PribeLor.SmartTvLobby.Lobby;
 using PribeLor.SmartTvLobby.PhoneControl;
 using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
-using PribeLor.SmartTvLobby.Utility;
 
 namespace PribeLor.SmartTvLobby.AnimEvent
 {
@@ -572,9 +571,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
 
             if (itemBorder == null)
             {
-                // This creates the border as a GameObject, while Init_2_5 creates it as a
-                // Transform; the two paths expect different prefab types.
-                itemBorder = (Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyItemBorder)) as GameObject).GetComponent<LobbyItemBoreder>();
+                itemBorder = (Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyItemBorder)) as Transform).GetComponent<LobbyItemBoreder>();
             }
 
 			if( lobbyView == LobbyMenuId.Game )

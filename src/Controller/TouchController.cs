@@ -146,7 +146,7 @@ namespace PribeLor.SmartTvLobby.Controller {
 				touchItem = true;
 				_manager.lobbyBillboards.TouchMoveItemBorder (GetLobbyTouchTargetId(refMemberArea,touchItemName), touchTarget ,GetLobbyBordertype(refMemberArea,touchItemName));
 			}
-            else if(_manager.lobbyView == LobbyMenuId.List)
+            else if(_manager.lobbyView == LobbyMenuId.Game)
             {
                 Debug.Log("TouchTargetId: " + GetLobbyTouchTargetId(refGameArea,touchItemName));
 
@@ -172,14 +172,14 @@ namespace PribeLor.SmartTvLobby.Controller {
 			{
 				data = GetLobbyTouchNextViewByName (refMemberArea, touchItemName);
 			}
-			else if(_manager.lobbyView == LobbyMenuId.List)
+			else if(_manager.lobbyView == LobbyMenuId.Game)
 			{
                 data = GetLobbyTouchNextViewByName (refGameArea, touchItemName);
             }
 
             // A next view of List is refused with the error sound and touch is re-enabled.
             // Otherwise `Next` runs 0.25 s later and touch stays disabled.
-            if(data.nextView != LobbyMenuId.List) {
+            if(data.nextView != ViewLayer.None) {
                 _manager.SetNextView(data);
                 _manager.Invoke("Next", 0.25f);
             }else{
@@ -244,7 +244,7 @@ namespace PribeLor.SmartTvLobby.Controller {
                     Debug.Log("Sliding to the right");
                     // In List, any `billboardId` other than 3, 7 and 11 goes through
                     // `TouchGameToMember`. Those three, and all other menus, use Right.
-                    if(_manager.lobbyView == LobbyMenuId.List &&
+                    if(_manager.lobbyView == LobbyMenuId.Game &&
                        _manager.billboardId != 3 && _manager.billboardId != 7 && _manager.billboardId != 11) {
                         _manager.lobbyBillboards.TouchGameToMember();
                     }else{
@@ -253,7 +253,7 @@ namespace PribeLor.SmartTvLobby.Controller {
                 }else{ //middle to left
                     Debug.Log("Sliding to the left");
                     // In List, this direction only plays the error sound.
-                    if(_manager.lobbyView != LobbyMenuId.List) {
+                    if(_manager.lobbyView != LobbyMenuId.Game) {
                         _manager.Control(Direction.Left);
                     }else{
                         core.PlayAudio(AudioName.Error);

@@ -1,7 +1,5 @@
 using UnityEngine;
 using PribeLor.SmartTvLobby.Manager;
-using PribeLor.SmartTvLobby.Misc;
-using PribeLor.SmartTvLobby.Log;
 using PribeLor.SmartTvLobby.Settings;
 using PribeLor.SmartTvLobby.Loading;
 
@@ -158,7 +156,7 @@ public class Item : MonoBehaviour {
 									this.content.id,
 		                            this.content.imageVersion,
 		                            this.content.imageUrl,
-		                            ShowImage);
+		                            ShowImage, false, 0);
 	}
 
 	// Private Method
@@ -192,7 +190,7 @@ public class Item : MonoBehaviour {
 									content.id,
 		                            content.imageVersion,
 		                            content.imageUrl,
-		                            ShowImage);
+		                            ShowImage, false, 0);
 		
 	}
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using PribeLor.SmartTvLobby.Utility;
 using PribeLor.SmartTvLobby.Gui;
-using PribeLor.SmartTvLobby.Log;
 
 namespace PribeLor.SmartTvLobby.GameList{
 public class ViewUI : MonoBehaviour {

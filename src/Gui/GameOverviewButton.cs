@@ -37,7 +37,7 @@ namespace PribeLor.SmartTvLobby.Gui {
             // `controlTarget` is Page. A click disables touch control, focuses this type on Home
             // and advances it.
             if(GUI.Button(position, string.Empty, GUIStyle.none)) {
-                if(Core.ins.controlTarget != ControlTarget.Page) return;
+                if(Core.ins.controlTarget != ControlTarget.CurrentView) return;
                 
                 TouchController.ins.touchCanControl = false;
                 Debug.Log("Touch Button: " + type);

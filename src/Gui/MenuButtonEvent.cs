@@ -32,7 +32,7 @@ namespace PribeLor.SmartTvLobby.Gui {
                 }else if(button.buttonName == "Connect") {
                     _manager.Control(Direction.Right);
                 }
-            }else if(_manager.lobbyView == LobbyMenuId.List) {
+            }else if(_manager.lobbyView == LobbyMenuId.Game) {
                 if(button.buttonName == "Member") {
                     // Same `billboardId` rule as a swipe in `TouchController`.
                     if(_manager.billboardId != 3 && _manager.billboardId != 7 && _manager.billboardId != 11) {

@@ -241,7 +241,7 @@ namespace PribeLor.SmartTvLobby.Loading
         /// <returns></returns>
         private string getImageTypeString(ImageType type, int idx)
         {
-            if (type == ImageType.Billboard)
+            if (type == ImageType.Ad)
             {
                 return KEY_ADBILLBOARD_IMAGE;
             }

@@ -464,7 +464,7 @@ namespace PribeLor.SmartTvLobby.Loading
                     contents[i].id = (string)list[i][Keys.responseGameId];
                     NormalLog("Gamelist gameid : {0} {1} {2} {3}", list[i][Keys.responseGameId], list[i][Keys.responseGameId].Value, list[i][Keys.responseGameId].AsInt, contents[i].id);
                     int gameType = list[i][Keys.responseGameType].AsInt;
-                    contents[i].type = (GameType)((gameType < gameTypes) && (gameType >= 0) ? gameType : (int)GameType.NormalGame);
+                    contents[i].type = (GameType)((gameType < gameTypes) && (gameType >= 0) ? gameType : (int)GameType.Other);
                     contents[i].name = (string)list[i][Keys.responseGameName];
                     contents[i].packageName = (string)list[i][Keys.responseGamePackageName];
                     contents[i].imageUrl = (string)list[i][Keys.responseImageUrl];

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PribeLor.SmartTvLobby.Json;
 using PribeLor.SmartTvLobby.Loading;
 using System.Collections.Generic;
 using PribeLor.SmartTvLobby.Settings;
@@ -101,7 +100,7 @@ namespace PribeLor.SmartTvLobby.Manager
         {
             // adData is only set when the game holds control. With any other target, adData keeps
             // whatever it held before, and StartView reads it directly.
-            if (this.core.controlTarget == ControlTarget.Game)
+            if (this.core.controlTarget == ControlTarget.CurrentView)
             {
                 this.adIdx = ints[0];
                 this.adData = WebData.adBillboardData[ints[0]];

@@ -792,7 +792,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
         private void OnAndroidDailogQuitApp(AndroidDialogReturn status)
         {
-            if (status == AndroidDialogReturn.Button1)
+            if (status == AndroidDialogReturn.UNITY_ALERTDIALOG_LEFTCLICK)
             {
                 Log("Application Quit");
                 ModuleUtility.ins.Release();

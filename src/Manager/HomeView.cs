@@ -229,7 +229,7 @@ namespace PribeLor.SmartTvLobby.Manager
             Core.Log("Homeview Init");
             for (int i = 0; i < core.configs.preloadedGame.games.Length; i++)
             {
-                if (ModuleUtility.ins.IsGameState(core.configs.preloadedGame.games[i].id, core.configs.preloadedGame.games[i].packageName) != GameState.Uninstall)
+                if (ModuleUtility.ins.IsGameState(core.configs.preloadedGame.games[i].id, core.configs.preloadedGame.games[i].packageName) != GameExistStatus.NeverInstall)
                     continue;
 
 
@@ -271,7 +271,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
             if (!this.lobbyPhonesGUI)
             {
-                this.lobbyPhonesGUI = ((GameObject)GameObject.Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyPhones))).GetComponent<LobbyPhonesGUI>();
+                this.lobbyPhonesGUI = ((Transform)GameObject.Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyPhones))).GetComponent<LobbyPhonesGUI>();
             }
             this.SetMemberInfo();
 
@@ -327,7 +327,7 @@ namespace PribeLor.SmartTvLobby.Manager
         {
             // Only the exact os string "Android" picks the Android icon. Any other value,
             // including null, picks the iPhone icon.
-            return ((GameObject)GameObject.Instantiate(PrefabNames.GetPrefab(os == "Android" ?
+            return ((Transform)GameObject.Instantiate(PrefabNames.GetPrefab(os == "Android" ?
                     PrefabNames.lobbyIconAndroid : PrefabNames.lobbyIconIPhone))).GetComponent<PhoneIcon>();
         }
 

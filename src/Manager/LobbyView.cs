@@ -182,7 +182,7 @@ namespace PribeLor.SmartTvLobby.Manager
 			// (empty path) is skipped.
 			for(int i=0;i<core.configs.preloadedGame.games.Length;i++)
 			{
-				if(ModuleUtility.ins.IsGameState(core.configs.preloadedGame.games[i].id,core.configs.preloadedGame.games[i].packageName)!= GameState.NotInstalled)continue;
+				if(ModuleUtility.ins.IsGameState(core.configs.preloadedGame.games[i].id,core.configs.preloadedGame.games[i].packageName)!= GameExistStatus.NeverInstall)continue;
 				string path = core.configs.preloadedGame.CopyToLocal(i);
 				if(string.IsNullOrEmpty(path))continue;
 				ModuleUtility.ins.InstallAPKFromPath(path);

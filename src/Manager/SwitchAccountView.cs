@@ -7,7 +7,6 @@ using PribeLor.SmartTvLobby.Member;
 using PribeLor.SmartTvLobby.PhoneControl;
 using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
-using PribeLor.SmartTvLobby.Utility;
 using SimpleJSON;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -155,7 +154,7 @@ namespace PribeLor.SmartTvLobby.Manager {
 			PlayerPrefs.DeleteKey(Keys.prefKeyUsername);
 			PlayerPrefs.DeleteKey(Keys.prefKeyPassword);
 
-			core.UpdateLobbyAlive(false);
+			core.UpdateLobbyAlive(false, 0, 0);
 			core.SetAccount(string.Empty, string.Empty, string.Empty);
 			ModuleUtility.ins.LobbyAccountLogout();
 

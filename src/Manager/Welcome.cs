@@ -5,7 +5,6 @@ using PribeLor.SmartTvLobby.Gui;
 using PribeLor.SmartTvLobby.AnimEvent;
 using PribeLor.SmartTvLobby.PhoneControl;
 using PribeLor.SmartTvLobby.Settings;
-using PribeLor.SmartTvLobby.Utility;
 using UnityEngine;
 using KeyCode = UnityEngine.KeyCode;
 

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using PribeLor.SmartTvLobby.Gui;
 using PribeLor.SmartTvLobby.Manager;
+using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -170,7 +170,7 @@ public class ModuleUtility : MonoBehaviour {
     /// <param name="status">有按下左鍵</param>
     private void OnAndroidDailogQuitApp(AndroidDialogReturn status)
     {
-        if (status == AndroidDialogReturn.LEFT)
+        if (status == AndroidDialogReturn.UNITY_ALERTDIALOG_LEFTCLICK)
         {
             Debug.Log("Application Quit");
             ins.Release();
@@ -264,7 +264,7 @@ public class ModuleUtility : MonoBehaviour {
         {
             Core.Log("Install fail : " + id + " " + package);
         }
-        else if(result == GameExistStatus.None)
+        else if(result == GameExistStatus.NeverInstall)
         {
             Core.Log("Never installed : " + id + " " + package);
         }

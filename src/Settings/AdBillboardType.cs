@@ -5,6 +5,6 @@ namespace PribeLor.SmartTvLobby.Settings
         /// <summary>
         /// None is -1 so Activities starts at zero.
         /// </summary>
-        None = -1, Activities, RecommendGame
+        None = -1, Activities, RecommendGame, StaticRes
     }
 }

@@ -5,6 +5,6 @@ namespace PribeLor.SmartTvLobby.Settings
         /// <summary>
         /// Top-level lobby menu entries, numbered from zero.
         /// </summary>
-        Game, Member, Connect
+        Game, Member, Connect, None
     }
 }

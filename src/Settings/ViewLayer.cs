@@ -6,6 +6,6 @@ namespace PribeLor.SmartTvLobby.Settings
 		/// None is zero, meaning no view layer.
 		/// </summary>
 		None, Logo, Welcome, Lobby, GameList, GameOverview, Rated, Ads, Activities, MonthlyRent, Recharge,
-		PurchaseRecord, SwitchAccount, Connect, CustomerInformation, AboutPribelor, Home
+		PurchaseRecord, SwitchAccount, Connect, CustomerInformation, AboutPribelor, Home, Exit
 	}
 }
