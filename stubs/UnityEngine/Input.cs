@@ -55,6 +55,7 @@ namespace UnityEngine
         public KeyCode keyCode;
     }
 
+    [Serializable]
     public class GUIStyle
     {
         public int fontSize;

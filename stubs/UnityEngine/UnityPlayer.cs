@@ -23,6 +23,14 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+        private static readonly Queue<string[]> messages = new Queue<string[]>();
+
+        /// <summary>The Android side's call into the scene: delivered by name at the next frame.</summary>
+        public static void UnitySendMessage(string objectName, string methodName, string message)
+        {
+            messages.Enqueue(new[] { objectName, methodName, message });
+        }
+
         /// <summary>Game time that one frame advances.</summary>
         public static float frameStep = 0.05f;
         public static bool quit;
@@ -30,7 +38,7 @@ namespace UnityEngine
         /// <summary>Empties the scene and the engine's static state, for a new start.</summary>
         public static void Reset(string persistentDataPath)
         {
-            roots.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear();
+            roots.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); messages.Clear();
             Resources.cache.Clear();
             Time.time = 0; quit = false;
             Application.persistentDataPath = persistentDataPath;
@@ -45,6 +53,7 @@ namespace UnityEngine
         public static Component AddComponent(GameObject go, Type type)
         {
             Component c = Attach(go, (Component)Activator.CreateInstance(type));
+            Serialized.Defaults(c, 0);
             if (go.activeInHierarchy) Wake(c);
             return c;
         }
@@ -222,6 +231,7 @@ namespace UnityEngine
                 Collect(go.transform, all, false);
                 foreach (Component c in all)
                 {
+                    if (c is Behaviour && ((Behaviour)c).awoken) Call(c, "OnDestroy");
                     c.destroyed = true;
                     c.go.destroyed = true;
                     if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
@@ -232,6 +242,7 @@ namespace UnityEngine
             else if (obj is Component)
             {
                 if (obj is MonoBehaviour) StopCoroutines((MonoBehaviour)obj);
+                if (obj is Behaviour && ((Behaviour)obj).awoken) Call((Component)obj, "OnDestroy");
                 obj.destroyed = true;
                 ((Component)obj).go.components.Remove((Component)obj);
             }
@@ -250,6 +261,13 @@ namespace UnityEngine
             Time.deltaTime = frameStep;
             Time.time += frameStep;
             Input.BeginFrame();
+            while (messages.Count > 0)
+            {
+                string[] m = messages.Dequeue();
+                GameObject target = GameObject.Find(m[0]);
+                if (target) target.SendMessage(m[1], m[2]);
+                else Debug.LogWarning("UnitySendMessage: no object " + m[0]);
+            }
             foreach (Behaviour b in Live().Where(b => !b.started).ToArray())
             {
                 if (!Alive(b) || b.started) continue;
@@ -308,6 +326,8 @@ namespace UnityEngine
         {
             return AllComponents().OfType<Transform>();
         }
+
+        public static IEnumerable<Component> Components(GameObject go) { return go.components; }
 
         public static int Depth(Transform t) { return t.parent == null ? 0 : Depth(t.parent) + 1; }
     }

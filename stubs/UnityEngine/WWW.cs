@@ -50,7 +50,9 @@ namespace UnityEngine
                 request.Content = new ByteArrayContent(postData);
                 foreach (DictionaryEntry h in headers ?? new Hashtable())
                 {
-                    if (!request.Content.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value)) request.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value);
+                    // HttpClient sets the length itself.
+                    if ((string)h.Key == "Content-Length") continue;
+                    if (!request.Content.Headers.TryAddWithoutValidation((string)h.Key, Convert.ToString(h.Value))) request.Headers.TryAddWithoutValidation((string)h.Key, Convert.ToString(h.Value));
                 }
             }
             task = Send(request);

@@ -1,0 +1,175 @@
+// The start: does the Unity player's part with the lobby's scene (creates its root objects, fills
+// their inspector fields from the settings, sets the Android activity stand-in, runs frames), then
+// takes typed commands. Tests drive the same class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android;
+using PribeLor.SmartTvLobby.Loading;
+using PribeLor.SmartTvLobby.Manager;
+using PribeLor.SmartTvLobby.PhoneControl;
+using PribeLor.SmartTvLobby.Serializable;
+using PribeLor.SmartTvLobby.Settings;
+using UnityEngine;
+
+public class LobbyHost
+{
+    /// <summary>Each view of the scene with the views that Back and Enter lead to.</summary>
+    private static readonly (ViewLayer layer, Type type, ViewLayer previous, ViewLayer next)[] Views =
+    {
+        (ViewLayer.Logo, typeof(PribeLor.SmartTvLobby.Manager.Logo), ViewLayer.None, ViewLayer.Welcome),
+        (ViewLayer.Welcome, typeof(PribeLor.SmartTvLobby.Manager.Welcome), ViewLayer.Exit, ViewLayer.Home),
+        (ViewLayer.Lobby, typeof(LobbyView), ViewLayer.Exit, ViewLayer.None),
+        (ViewLayer.GameList, typeof(GameListView), ViewLayer.Lobby, ViewLayer.GameOverview),
+        (ViewLayer.GameOverview, typeof(GameOverviewView), ViewLayer.Lobby, ViewLayer.Rated),
+        (ViewLayer.Rated, typeof(RatedView), ViewLayer.Home, ViewLayer.Home),
+        (ViewLayer.Ads, typeof(AdView), ViewLayer.Lobby, ViewLayer.Lobby),
+        (ViewLayer.Activities, typeof(ActivitiesView), ViewLayer.Lobby, ViewLayer.Lobby),
+        (ViewLayer.MonthlyRent, typeof(MonthlyRentView), ViewLayer.Home, ViewLayer.Home),
+        (ViewLayer.Recharge, typeof(RechargeView), ViewLayer.Home, ViewLayer.PurchaseRecord),
+        (ViewLayer.PurchaseRecord, typeof(PurchaseRecordView), ViewLayer.Home, ViewLayer.Home),
+        (ViewLayer.SwitchAccount, typeof(SwitchAccountView), ViewLayer.Home, ViewLayer.Home),
+        (ViewLayer.Connect, typeof(ConnectView), ViewLayer.Home, ViewLayer.Home),
+        (ViewLayer.CustomerInformation, typeof(CustomerInformationView), ViewLayer.Lobby, ViewLayer.Lobby),
+        (ViewLayer.AboutPribelor, typeof(AboutPribelorView), ViewLayer.Lobby, ViewLayer.Lobby),
+        (ViewLayer.Home, typeof(HomeView), ViewLayer.Exit, ViewLayer.None),
+    };
+
+    public readonly string dataPath;
+    public AndroidActivity activity;
+    public SystemConfigs configs;
+    public Core core;
+    /// <summary>Set before Start to put the on-screen GUI controller in the scene.</summary>
+    public bool inputGui;
+
+    public LobbyHost(string dataPath)
+    {
+        this.dataPath = dataPath;
+    }
+
+    public bool Quit { get { return UnityPlayer.quit; } }
+
+    public void Start()
+    {
+        UnityPlayer.Reset(Path.Combine(dataPath, "persistent"));
+        activity = new AndroidActivity(dataPath);
+        AndroidJavaObject.currentActivity = activity;
+        configs = (SystemConfigs)Resources.Load("settings/SystemConfigs");
+
+        UnityPlayer.AddComponent<Camera>(new GameObject("Main Camera"));
+
+        GameObject phone = new GameObject("PhoneControlUtility");
+        phone.SetActive(false);
+        ModuleUtility module = UnityPlayer.AddComponent<ModuleUtility>(phone);
+        module.settings = (AndroidModules)Resources.Load("settings/AndroidModules");
+        module.configs = configs;
+        UnityPlayer.AddComponent<Entry>(phone);
+        UnityPlayer.AddComponent<LobbyUpdateExecutor>(phone);
+
+        GameObject manager = new GameObject("Manager");
+        manager.SetActive(false);
+        core = UnityPlayer.AddComponent<Core>(manager);
+        core.configs = configs;
+        core.aspect = (ScreenAspect)Resources.Load("settings/ScreenAspect");
+        core.currentView = ViewLayer.Logo;
+        core.inputKeyboard = true;
+        core.inputApp = true;
+        core.inputGui = inputGui;
+        core.views = Views.Select(v =>
+        {
+            View view = (View)UnityPlayer.AddComponent(manager, v.type);
+            view.core = core;
+            view.previousView = v.previous;
+            view.nextView = v.next;
+            return new CoreViewContent { viewLayer = v.layer, viewManager = view };
+        }).ToArray();
+        ((ConnectView)core.views.Single(v => v.viewLayer == ViewLayer.Connect).viewManager).idxForWelcome = new[] { 0, 1, 2 };
+        core.audios = Enum.GetValues(typeof(AudioName)).Cast<AudioName>().Select(a =>
+        {
+            GameObject audio = new GameObject(a.ToString());
+            audio.transform.parent = manager.transform;
+            return new CoreAudioContent { type = a, audioSource = UnityPlayer.AddComponent<AudioSource>(audio) };
+        }).ToArray();
+        core.webData = UnityPlayer.AddComponent<WebData>(manager);
+        core.webData.cache = UnityPlayer.AddComponent<CacheData>(manager);
+        core.webData.adBillboardData = configs.adBillboards.ads.Select(a => new AdBillboardData { slot = a.slot }).ToArray();
+        core.webImages = UnityPlayer.AddComponent<WebImages>(manager);
+        core.webAssets = UnityPlayer.AddComponent<WebAssets>(manager);
+
+        // As at scene load: every object wakes, then the first frames run.
+        phone.SetActive(true);
+        manager.SetActive(true);
+        Wait(0.5f);
+    }
+
+    public void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds && !Quit; t += UnityPlayer.frameStep) UnityPlayer.Frame();
+    }
+
+    /// <summary>Runs one typed command, then a short run of frames. False once the lobby has quit.</summary>
+    public bool Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', 3);
+        switch (words[0])
+        {
+            case "key":
+                Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                break;
+            case "android":
+                UnityPlayer.UnitySendMessage("PhoneControlUtility", words[1], words.Length > 2 ? words[2].Replace("\\t", "\t") : string.Empty);
+                break;
+            case "touch":
+                Input.Tap(0, 0, words[1]);
+                break;
+            case "click":
+                float x, y;
+                if (words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y)) Input.Tap(x, y, null);
+                else GUILayout.Click(line.Trim().Substring(6));
+                break;
+            case "wait":
+                Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "dump":
+                Console.Write(Dump());
+                break;
+            case "add":
+                UnityPlayer.AddComponent(new GameObject(words[1]), AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => a.GetTypes()).Single(t => t.Name == words[1] && typeof(MonoBehaviour).IsAssignableFrom(t)));
+                break;
+            case "quit":
+                return false;
+            case "":
+                break;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+        Wait(0.5f);
+        return !Quit;
+    }
+
+    /// <summary>What the screen shows: the active objects with their texts, then the GUI strings.</summary>
+    public string Dump()
+    {
+        StringWriter w = new StringWriter();
+        w.WriteLine("== view " + core.currentView);
+        foreach (Transform t in UnityPlayer.Scene())
+        {
+            List<string> texts = new List<string>();
+            foreach (Component c in UnityPlayer.Components(t.gameObject))
+            {
+                FieldInfo f = c.GetType().GetField("text");
+                if (f != null && f.FieldType == typeof(string) && !string.IsNullOrEmpty((string)f.GetValue(c)) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                {
+                    texts.Add("\"" + ((string)f.GetValue(c)).Replace("\n", "\\n") + "\"");
+                }
+            }
+            w.WriteLine(new string(' ', 2 * UnityPlayer.Depth(t)) + t.name + (texts.Count > 0 ? " " + string.Join(" ", texts) : string.Empty));
+        }
+        foreach (string s in GUI.Drawn) w.WriteLine("GUI: " + s.Replace("\n", "\\n"));
+        return w.ToString();
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>The lobby started as a user starts it: the server stand-in, then the host, with the
+/// lobby's output captured.</summary>
+public class Lobby : IDisposable
+{
+    private static LobbyServer.Server server;
+    private readonly StringWriter output = new StringWriter();
+    private readonly TextWriter console = Console.Out;
+    public readonly LobbyHost host;
+
+    public static LobbyServer.Server Server { get { return server ?? (server = new LobbyServer.Server()); } }
+
+    public Lobby(bool start = true)
+    {
+        Server.ToString();
+        Console.SetOut(output);
+        host = new LobbyHost(Path.Combine(Path.GetTempPath(), "lobby-test-" + Guid.NewGuid().ToString("N")));
+        if (start) Start();
+    }
+
+    public void Start()
+    {
+        host.Start();
+        host.Wait(3);
+    }
+
+    public string Output { get { return output.ToString(); } }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public string Run(params string[] commands)
+    {
+        int from = output.GetStringBuilder().Length;
+        foreach (string c in commands) host.Run(c);
+        return output.ToString().Substring(from);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Directory.Delete(host.dataPath, true);
+    }
+}
