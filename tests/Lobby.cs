@@ -29,6 +29,17 @@ public class Lobby : IDisposable
 
     public string Output { get { return output.ToString(); } }
 
+    /// <summary>The phone message of a phone connecting in slot <paramref name="id"/>.</summary>
+    public static string Connect(int id, string os = "Android", string model = "Pixel")
+    {
+        return "android RecvMsg 1\\t2\\t" + id + "\\tConnect\\tName:Phone" + id + "\\tOS:" + os + "\\tOSVer:14\\tModel:" + model + "\\tClientVer:1\\tProtVer:1";
+    }
+
+    public static string Login(int id, string user, string password)
+    {
+        return "android RecvMsg 1\\t2\\t" + id + "\\tMsgNotify\\t0\\t0\\tCMD:LOGIN\\tu:" + user + "\\tp:" + password;
+    }
+
     /// <summary>Runs the commands and returns what they printed.</summary>
     public string Run(params string[] commands)
     {

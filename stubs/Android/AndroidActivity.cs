@@ -30,7 +30,8 @@ namespace Android
         public string lobbyUpdate = "NoNeedUpdate";
         /// <summary>Only a test's own call sets this: then a phone recharge is paid.</summary>
         public bool rechargePaid;
-        public string lastLaunched = string.Empty;
+        /// <summary>The game whose launcher opened the lobby, then the last game launched.</summary>
+        public string gamePackage = "com.example.starracer";
 
         public AndroidActivity(string root)
         {
@@ -73,7 +74,7 @@ namespace Android
 
         public int playGame(string modulePath, string package, string gameName, string dyid, string token, bool notTrial)
         {
-            lastLaunched = package;
+            gamePackage = package;
             Show(string.Format("launching {0} ({1}){2}", gameName, package, notTrial ? string.Empty : " as a trial"));
             Answer("SureLaunchGame", package);
             return 0;
@@ -129,7 +130,7 @@ namespace Android
         // The account and game id schemes are the server's; the stand-in server uses the same ids.
         public string ParseDyIDToUserID(string dyid) { return dyid; }
         public string GameIDConvertToOld(string gameid) { return gameid; }
-        public string GetPackageNameFromGame() { return lastLaunched; }
+        public string GetPackageNameFromGame() { return gamePackage; }
         public string CheckMachineInfo() { return tvName; }
         public int ChangeFilePermission(string path) { return 0; }
 
@@ -151,7 +152,7 @@ namespace Android
         }
 
         public int CheckMobileConnect() { return 0; }
-        public int OpenGame() { return Show("game opened: " + lastLaunched); }
+        public int OpenGame() { return Show("game opened: " + gamePackage); }
 
         public int CheckLobbyUpdate()
         {

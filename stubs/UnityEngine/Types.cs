@@ -140,6 +140,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        private static bool inCallback;
+
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
@@ -149,7 +151,11 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
-            if (Application.logCallback != null) Application.logCallback(text, string.Empty, type);
+            // As in Unity, a log written inside the callback does not call it again.
+            if (Application.logCallback == null || inCallback) return;
+            inCallback = true;
+            try { Application.logCallback(text, string.Empty, type); }
+            finally { inCallback = false; }
         }
     }
 
