@@ -35,6 +35,20 @@ public class Lobby : IDisposable
         return "android RecvMsg 1\\t2\\t" + id + "\\tConnect\\tName:Phone" + id + "\\tOS:" + os + "\\tOSVer:14\\tModel:" + model + "\\tClientVer:1\\tProtVer:1";
     }
 
+    /// <summary>A phone in slot 0 connects and signs in; the lobby is then on Home.</summary>
+    public Lobby SignIn(string user = "alice", string password = "alice123")
+    {
+        Run(Connect(0), "wait 2", Login(0, user, password), "wait 2");
+        return this;
+    }
+
+    /// <summary>Presses Right until Home's focused button is <paramref name="type"/>, then Enter.</summary>
+    public string Press(PribeLor.SmartTvLobby.Settings.GameButtonType type)
+    {
+        for (int i = 0; i < 10 && host.core.GetViewManager<PribeLor.SmartTvLobby.Manager.HomeView>(PribeLor.SmartTvLobby.Settings.ViewLayer.Home).viewObj.ButtonType != type; i++) Run("key RightArrow");
+        return Run("key Return", "wait 2");
+    }
+
     public static string Login(int id, string user, string password)
     {
         return "android RecvMsg 1\\t2\\t" + id + "\\tMsgNotify\\t0\\t0\\tCMD:LOGIN\\tu:" + user + "\\tp:" + password;

@@ -28,8 +28,9 @@ namespace Android
         public string oem;
         /// <summary>What CheckLobbyUpdate answers: NoNeedUpdate, NeedUpdate or UpdateCheckFail.</summary>
         public string lobbyUpdate = "NoNeedUpdate";
-        /// <summary>Only a test's own call sets this: then a phone recharge is paid.</summary>
-        public bool rechargePaid;
+        /// <summary>What the phone answers to a recharge: unpaid, unless a test's own call sets true, or
+        /// null for a phone that has not answered yet.</summary>
+        public bool? rechargePaid = false;
         /// <summary>The game whose launcher opened the lobby, then the last game launched.</summary>
         public string gamePackage = "com.example.starracer";
 
@@ -106,7 +107,7 @@ namespace Android
         public int CallPhoneRecharge(int deviceNum, string account, string dyid)
         {
             Show(string.Format("recharge on phone {0} for {1}", deviceNum, account));
-            Answer("PhoneChargeResult", rechargePaid ? "true" : "false");
+            if (rechargePaid != null) Answer("PhoneChargeResult", rechargePaid.Value ? "true" : "false");
             return 0;
         }
 
