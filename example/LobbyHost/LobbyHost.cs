@@ -37,6 +37,8 @@ public class LobbyHost
         (ViewLayer.Home, typeof(HomeView), ViewLayer.Exit, ViewLayer.None),
     };
 
+    /// <summary>The scene's main screen after the pairing tutorial: Home (one game) or Lobby (all games).</summary>
+    public ViewLayer root = ViewLayer.Home;
     public readonly string dataPath;
     public AndroidActivity activity;
     public SystemConfigs configs;
@@ -81,8 +83,8 @@ public class LobbyHost
         {
             View view = (View)UnityPlayer.AddComponent(manager, v.type);
             view.core = core;
-            view.previousView = v.previous;
-            view.nextView = v.next;
+            view.previousView = v.previous == ViewLayer.Home ? root : v.previous;
+            view.nextView = v.next == ViewLayer.Home ? root : v.next;
             return new CoreViewContent { viewLayer = v.layer, viewManager = view };
         }).ToArray();
         ((ConnectView)core.views.Single(v => v.viewLayer == ViewLayer.Connect).viewManager).idxForWelcome = new[] { 0, 1, 2 };
@@ -155,14 +157,15 @@ public class LobbyHost
     public string Dump()
     {
         StringWriter w = new StringWriter();
-        w.WriteLine("== view " + core.currentView);
+        w.WriteLine("== view " + core.currentView + (core.canControl ? string.Empty : " (input off)") + (core.controlTarget == ControlTarget.CurrentView ? string.Empty : " (input to " + core.controlTarget + ")"));
         foreach (Transform t in UnityPlayer.Scene())
         {
             List<string> texts = new List<string>();
             foreach (Component c in UnityPlayer.Components(t.gameObject))
             {
                 FieldInfo f = c.GetType().GetField("text");
-                if (f != null && f.FieldType == typeof(string) && !string.IsNullOrEmpty((string)f.GetValue(c)) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                bool shown = c is Behaviour ? ((Behaviour)c).enabled : t.gameObject.GetComponent<Renderer>() == null || t.gameObject.GetComponent<Renderer>().enabled;
+                if (f != null && f.FieldType == typeof(string) && !string.IsNullOrEmpty((string)f.GetValue(c)) && shown)
                 {
                     texts.Add("\"" + ((string)f.GetValue(c)).Replace("\n", "\\n") + "\"");
                 }

@@ -1,15 +1,20 @@
 // Starts the lobby on the stand-ins and reads one command a line from standard input
-// (see README: key, android, touch, click, wait, dump, add, quit).
+// (see README: key, android, touch, click, wait, dump, add, quit). With --lobby the scene's main
+// screen is the Lobby with all games instead of the one-game Home.
 using System;
 using System.IO;
+using System.Linq;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        string data = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "lobby-host");
+        bool lobby = args.Contains("--lobby");
+        string[] paths = args.Where(a => a != "--lobby").ToArray();
+        string data = paths.Length > 0 ? paths[0] : Path.Combine(Path.GetTempPath(), "lobby-host");
         using LobbyServer.Server server = new LobbyServer.Server();
         LobbyHost host = new LobbyHost(data);
+        if (lobby) host.root = PribeLor.SmartTvLobby.Settings.ViewLayer.Lobby;
         host.Start();
         string line;
         while (!host.Quit && (line = Console.ReadLine()) != null)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop: the scene's root objects, the life cycle (Awake, OnEnable,
-// Start, Update, OnGUI, OnApplicationFocus, OnApplicationQuit) called by name as Unity does,
+// Start, Update, LateUpdate, OnGUI, OnApplicationFocus, OnApplicationQuit) called by name as Unity does,
 // coroutines, Invoke, Instantiate copies and Destroy at the end of the frame. The host calls Frame.
 using System;
 using System.Collections;
@@ -254,7 +254,7 @@ namespace UnityEngine
 
         // ---- the frame ----
 
-        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, animations, OnGUI, Destroy.</summary>
+        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, animations, OnGUI, Destroy.</summary>
         public static void Frame()
         {
             WWW.WaitPending();
@@ -288,6 +288,10 @@ namespace UnityEngine
                 if (!co.done && co.Ready()) co.Step();
             }
             coroutines.RemoveAll(c => c.done);
+            foreach (Behaviour b in Live().Where(b => b.started).ToArray())
+            {
+                if (Alive(b)) Call(b, "LateUpdate");
+            }
             foreach (Animation a in Live().OfType<Animation>().ToArray()) a.Tick(Time.deltaTime);
             GUI.BeginFrame();
             foreach (Behaviour b in Live().ToArray())
