@@ -13,6 +13,17 @@ public class Lobby : IDisposable
 
     public static LobbyServer.Server Server { get { return server ?? (server = new LobbyServer.Server()); } }
 
+    /// <summary>The lobby scene: a phone connects, and the Lobby with all games opens.</summary>
+    public static Lobby InLobby()
+    {
+        Lobby lobby = new Lobby(false);
+        lobby.host.root = PribeLor.SmartTvLobby.Settings.ViewLayer.Lobby;
+        lobby.host.activity.gamePackage = string.Empty;
+        lobby.Start();
+        lobby.Run(Connect(0), "wait 3");
+        return lobby;
+    }
+
     public Lobby(bool start = true)
     {
         Server.ToString();

@@ -49,6 +49,7 @@ public class LobbyHost
     public LobbyHost(string dataPath)
     {
         this.dataPath = dataPath;
+        activity = new AndroidActivity(dataPath);
     }
 
     public bool Quit { get { return UnityPlayer.quit; } }
@@ -56,7 +57,6 @@ public class LobbyHost
     public void Start()
     {
         UnityPlayer.Reset(Path.Combine(dataPath, "persistent"));
-        activity = new AndroidActivity(dataPath);
         AndroidJavaObject.currentActivity = activity;
         configs = (SystemConfigs)Resources.Load("settings/SystemConfigs");
 
@@ -130,6 +130,9 @@ public class LobbyHost
                 float x, y;
                 if (words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y)) Input.Tap(x, y, null);
                 else GUILayout.Click(line.Trim().Substring(6));
+                break;
+            case "focus":
+                UnityPlayer.Focus(words[1] == "true");
                 break;
             case "wait":
                 Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));

@@ -25,6 +25,7 @@ namespace Android
         /// <summary>Game id → package name, as the lobby hands them over in SetGameItemList.</summary>
         public readonly Dictionary<string, string> gameItems = new Dictionary<string, string>();
         public string tvName = "Living Room TV";
+        /// <summary>The OEM code of this TV; unset, the lobby's configured code is taken.</summary>
         public string oem;
         /// <summary>What CheckLobbyUpdate answers: NoNeedUpdate, NeedUpdate or UpdateCheckFail.</summary>
         public string lobbyUpdate = "NoNeedUpdate";
@@ -57,7 +58,7 @@ namespace Android
 
         public int getOEM(string defaultOem)
         {
-            oem = defaultOem;
+            oem = oem ?? defaultOem;
             Answer("SetOEM", oem);
             return 0;
         }

@@ -134,6 +134,7 @@ namespace LobbyServer
                     return Status(ConnectStatus.Complete);
                 case "/api/getBannerGameList":
                     if (!Signed(q, "oem")) return Status(ConnectStatus.None);
+                    if (!data["oems"].Values<string>().Contains(q["oem"])) return Status(ConnectStatus.OemError);
                     return Json(new
                     {
                         status = (int)ConnectStatus.Complete,
@@ -144,8 +145,8 @@ namespace LobbyServer
                             imageVersion = (int)b["imageVersion"],
                             type = (int)b["type"],
                             options = b["options"].ToString(Formatting.None),
-                            detailcount = (int)b["details"],
-                            detaillist = Enumerable.Range(0, (int)b["details"]).Select(i => new { imageUrl = Image("banner" + b["slot"] + "detail" + i) })
+                            detailcount = b["details"].Count(),
+                            detaillist = b["details"].Select(d => new { imageUrl = Image((string)d) })
                         })
                     });
                 case "/api/getGameList":
@@ -241,7 +242,8 @@ namespace LobbyServer
                     logCenter.Add(body);
                     return Status(ConnectStatus.Complete);
             }
-            if (path.StartsWith("/images/"))
+            // An image named "missing..." is one the server no longer has.
+            if (path.StartsWith("/images/") && !path.StartsWith("/images/missing"))
             {
                 type = "image/png";
                 return File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "LobbyServerData", "blank.png"));
