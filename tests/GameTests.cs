@@ -31,6 +31,21 @@ public class GameTests
     }
 
     [Fact]
+    public void HomeOpenedBeforeTheGameListWaitsForIt()
+    {
+        Lobby lobby = new Lobby(false);
+        using (lobby)
+        {
+            lobby.host.Start();
+            Assert.True(lobby.host.core.webData.IsWaitGameListLoading);
+            lobby.Run(Lobby.Connect(0), "wait 3");
+            Assert.True(lobby.host.core.webData.IsWaitShowLoadingDone);
+            Assert.Equal(2, lobby.Output.Split("Start view Home").Length - 1);
+            Assert.Contains("HomeView(Clone)", lobby.host.Dump());
+        }
+    }
+
+    [Fact]
     public void PlayLaunchesTheGameAndItsEndClearsTheRestart()
     {
         Lobby lobby = new Lobby(false);

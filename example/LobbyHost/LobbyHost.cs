@@ -141,8 +141,10 @@ public class LobbyHost
                 Console.Write(Dump());
                 break;
             case "add":
-                UnityPlayer.AddComponent(new GameObject(words[1]), AppDomain.CurrentDomain.GetAssemblies()
-                    .SelectMany(a => a.GetTypes()).Single(t => t.Name == words[1] && typeof(MonoBehaviour).IsAssignableFrom(t)));
+                Add(words[1]);
+                break;
+            case "type":
+                GUI.Type(line.Trim().Substring(5));
                 break;
             case "quit":
                 return false;
@@ -154,6 +156,33 @@ public class LobbyHost
         }
         Wait(0.5f);
         return !Quit;
+    }
+
+    /// <summary>Puts what a test scene holds in the scene: the prefab of that name, or a new object with
+    /// the named behaviour, its settings fields from the settings data and its component fields
+    /// pointed at the scene's object of that type (or a new one beside it).</summary>
+    public void Add(string name)
+    {
+        UnityEngine.Object prefab = Resources.Load(configs.prefabNames.resourcePath + "/" + name);
+        if (prefab != null)
+        {
+            UnityEngine.Object.Instantiate(prefab);
+            return;
+        }
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).Single(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+        Component behaviour = UnityPlayer.AddComponent(go, type);
+        foreach (FieldInfo f in type.GetFields().Where(f => f.GetValue(behaviour) == null))
+        {
+            if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType)) f.SetValue(behaviour, Resources.Load("settings/" + f.FieldType.Name));
+            else if (typeof(Component).IsAssignableFrom(f.FieldType))
+            {
+                f.SetValue(behaviour, UnityPlayer.Scene().SelectMany(t => UnityPlayer.Components(t.gameObject)).FirstOrDefault(f.FieldType.IsInstanceOfType)
+                    ?? UnityPlayer.AddComponent(go, f.FieldType));
+            }
+        }
+        go.SetActive(true);
     }
 
     /// <summary>What the screen shows: the active objects with their texts, then the GUI strings.</summary>

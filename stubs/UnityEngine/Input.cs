@@ -92,7 +92,10 @@ namespace UnityEngine
         public static int depth;
         public static Matrix4x4 matrix = Matrix4x4.identity;
 
-        internal static void Clear() { click = clicking = null; Drawn = new List<string>(); }
+        internal static void Clear() { click = clicking = null; focused = null; typed = null; Drawn = new List<string>(); }
+
+        /// <summary>Host: text typed into the focused text field.</summary>
+        public static void Type(string text) { typed = text; }
         internal static void BeginFrame() { drawing.Clear(); clicking = click; click = null; }
         internal static void EndFrame() { Drawn = new List<string>(drawing); clicking = null; }
         internal static void BeginCall() { matrix = Matrix4x4.identity; color = Color.white; groups.Clear(); }
@@ -120,7 +123,21 @@ namespace UnityEngine
         public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { }
         public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords) { }
         public static void Label(Rect r, string text, GUIStyle style) { Draw(text); }
-        public static string TextField(Rect r, string text, GUIStyle style) { Draw(text); return text; }
+        private static Rect? focused;
+        internal static string typed;
+
+        /// <summary>A tap on the field gives it the keyboard; what the host types then replaces its text.</summary>
+        public static string TextField(Rect r, string text, GUIStyle style)
+        {
+            if (Hit(r)) focused = r;
+            if (typed != null && focused.Equals(r))
+            {
+                text = typed;
+                typed = null;
+            }
+            Draw(text);
+            return text;
+        }
 
         public static int SelectionGrid(Rect r, int selected, string[] texts, int xCount)
         {
@@ -154,7 +171,17 @@ namespace UnityEngine
         public static void Box(string text) { GUI.Draw(text); }
         public static void Box(string text, GUIStyle style) { GUI.Draw(text); }
         public static void Label(string text, GUIStyle style) { GUI.Draw(text); }
-        public static string TextField(string text, GUILayoutOption option) { GUI.Draw(text); return text; }
+        /// <summary>What the host types goes to the first such field drawn.</summary>
+        public static string TextField(string text, GUILayoutOption option)
+        {
+            if (GUI.typed != null)
+            {
+                text = GUI.typed;
+                GUI.typed = null;
+            }
+            GUI.Draw(text);
+            return text;
+        }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 
         public static bool Button(string text, params GUILayoutOption[] options)
