@@ -153,7 +153,7 @@ public class MemberTests
             Assert.Contains("Content \"Second\"", lobby.host.Dump());
             lobby.Run("key Escape");
             Assert.Contains("Content \"Second\"", lobby.host.Dump());
-            lobby.Run("key Return");
+            lobby.Run("touch Anything");
             Assert.Contains("Content \"First\"", lobby.host.Dump());
             lobby.Run("key Return");
             Assert.DoesNotContain("Dialog(Clone)", lobby.host.Dump());

@@ -177,7 +177,7 @@ namespace PribeLor.SmartTvLobby.Controller {
                 data = GetLobbyTouchNextViewByName (refGameArea, touchItemName);
             }
 
-            // A next view of List is refused with the error sound and touch is re-enabled.
+            // A next view of None is refused with the error sound and touch is re-enabled.
             // Otherwise `Next` runs 0.25 s later and touch stays disabled.
             if(data.nextView != ViewLayer.None) {
                 _manager.SetNextView(data);
@@ -242,7 +242,7 @@ namespace PribeLor.SmartTvLobby.Controller {
                 Sliding = true;
                 if(offsetX > 0) { //middle to right
                     Debug.Log("Sliding to the right");
-                    // In List, any `billboardId` other than 3, 7 and 11 goes through
+                    // In Game, any `billboardId` other than 3, 7 and 11 goes through
                     // `TouchGameToMember`. Those three, and all other menus, use Right.
                     if(_manager.lobbyView == LobbyMenuId.Game &&
                        _manager.billboardId != 3 && _manager.billboardId != 7 && _manager.billboardId != 11) {
@@ -252,7 +252,7 @@ namespace PribeLor.SmartTvLobby.Controller {
                     }
                 }else{ //middle to left
                     Debug.Log("Sliding to the left");
-                    // In List, this direction only plays the error sound.
+                    // In Game, this direction only plays the error sound.
                     if(_manager.lobbyView != LobbyMenuId.Game) {
                         _manager.Control(Direction.Left);
                     }else{

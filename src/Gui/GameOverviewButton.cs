@@ -34,8 +34,8 @@ namespace PribeLor.SmartTvLobby.Gui {
             GUI.DrawTexture(position, image);
 
             // An invisible button over the image catches clicks. They count only when
-            // `controlTarget` is CurrentView. A click disables touch control, focuses this type on Home
-            // and advances it.
+            // `controlTarget` is CurrentView. A click disables touch control, focuses this type on
+            // Home and advances it.
             if(GUI.Button(position, string.Empty, GUIStyle.none)) {
                 if(Core.ins.controlTarget != ControlTarget.CurrentView) return;
                 

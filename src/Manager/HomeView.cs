@@ -222,7 +222,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
         /// <summary>
         /// Builds the home screen once the overview and permission data are in. Bundled games are
-        /// installed first, for any preloaded game whose state is Uninstall.
+        /// installed first, for any preloaded game whose state is NeverInstall.
         /// </summary>
         private void Init()
         {
