@@ -129,6 +129,11 @@ public class LobbyTests
             lobby.Run("click 900 80", "wait 1");
             Assert.Equal(LobbyMenuId.Member, View(lobby).lobbyView);
 
+            lobby.Run("swipe 700 900", "wait 1");
+            Assert.Equal(LobbyMenuId.Game, View(lobby).lobbyView);
+            lobby.Run("swipe 900 700", "wait 1");
+            Assert.Equal(LobbyMenuId.Member, View(lobby).lobbyView);
+
             lobby.Run("touch Member1", "wait 2");
             Assert.Equal(ViewLayer.PurchaseRecord, lobby.host.core.currentView);
         }

@@ -131,6 +131,9 @@ public class LobbyHost
                 if (words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y)) Input.Tap(x, y, null);
                 else GUILayout.Click(line.Trim().Substring(6));
                 break;
+            case "swipe":
+                Input.Swipe(float.Parse(words[1]), float.Parse(words[2]));
+                break;
             case "focus":
                 UnityPlayer.Focus(words[1] == "true");
                 break;

@@ -19,7 +19,14 @@ public static class Program
         string line;
         while (!host.Quit && (line = Console.ReadLine()) != null)
         {
-            if (!host.Run(line)) break;
+            try
+            {
+                if (!host.Run(line)) break;
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("bad command: " + line);
+            }
         }
         return 0;
     }

@@ -32,12 +32,26 @@ namespace UnityEngine
             Press(KeyCode.Mouse0);
         }
 
-        internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); held.Clear(); touchTarget = null; }
+        private static Vector3? release;
+
+        /// <summary>Host: a finger that goes down at one x and comes up at another.</summary>
+        public static void Swipe(float fromX, float toX)
+        {
+            Tap(fromX, 540, null);
+            release = new Vector3(toX, 540, 0);
+        }
+
+        internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); held.Clear(); touchTarget = null; release = null; }
 
         internal static void BeginFrame()
         {
             up.Clear();
             up.UnionWith(held);
+            if (release != null && up.Contains(KeyCode.Mouse0))
+            {
+                mousePosition = release.Value;
+                release = null;
+            }
             held.Clear();
             down.Clear();
             if (pressed.Count > 0 && !up.Contains(pressed.Peek()))
