@@ -91,6 +91,22 @@ public class MemberTests
     }
 
     [Fact]
+    public void ReloginSignsThePhoneOutOfTheChosenAccount()
+    {
+        using (Lobby lobby = new Lobby().SignIn())
+        {
+            lobby.Press(GameButtonType.SwitchAccount);
+            lobby.Run("key DownArrow", "key DownArrow", "key Return");
+            Assert.Contains("Item(Clone) \"<color=#ffff>alice</color>\"", lobby.host.Dump());
+            lobby.Run("key Return");
+            Assert.Contains("Title \"Sign in again?\"", lobby.host.Dump());
+            string log = lobby.Run("key Return", "wait 1");
+            Assert.Contains("[TV] phone 0 signed out", log);
+            Assert.DoesNotContain(lobby.host.core.accountList.Values, a => a.deviceId == 0);
+        }
+    }
+
+    [Fact]
     public void RechargeGoesToTheRecordsWhenPaidAndBackWhenNot()
     {
         using (Lobby lobby = new Lobby().SignIn())
