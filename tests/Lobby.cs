@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>The lobby started as a user starts it: the server stand-in, then the host, with the
@@ -13,12 +14,13 @@ public class Lobby : IDisposable
 
     public static LobbyServer.Server Server { get { return server ?? (server = new LobbyServer.Server()); } }
 
-    /// <summary>The lobby scene: a phone connects, and the Lobby with all games opens.</summary>
-    public static Lobby InLobby()
+    /// <summary>The lobby scene, started with --lobby and <paramref name="options"/> after the
+    /// <paramref name="setup"/>: a phone connects, and the Lobby with all games opens.</summary>
+    public static Lobby InLobby(Action<Lobby> setup = null, params string[] options)
     {
         Lobby lobby = new Lobby(false);
-        lobby.host.root = PribeLor.SmartTvLobby.Settings.ViewLayer.Lobby;
-        lobby.host.activity.gamePackage = string.Empty;
+        lobby.host.Options(options.Append("--lobby").ToArray());
+        if (setup != null) setup(lobby);
         lobby.Start();
         lobby.Run(Connect(0), "wait 3");
         return lobby;
@@ -39,6 +41,13 @@ public class Lobby : IDisposable
     }
 
     public string Output { get { return output.ToString(); } }
+
+    /// <summary>What PlayerPrefs hold when the lobby starts (a JSON object).</summary>
+    public void Prefs(string json)
+    {
+        Directory.CreateDirectory(Path.Combine(host.dataPath, "persistent"));
+        File.WriteAllText(Path.Combine(host.dataPath, "persistent", "PlayerPrefs.json"), json);
+    }
 
     /// <summary>The phone message of a phone connecting in slot <paramref name="id"/>.</summary>
     public static string Connect(int id, string os = "Android", string model = "Pixel")
@@ -77,5 +86,8 @@ public class Lobby : IDisposable
     {
         Console.SetOut(console);
         Directory.Delete(host.dataPath, true);
+        // The next test gets the server's data as it was at the start.
+        server.Dispose();
+        server = null;
     }
 }

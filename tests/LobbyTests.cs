@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using PribeLor.SmartTvLobby.Manager;
 using PribeLor.SmartTvLobby.Settings;
@@ -46,16 +45,27 @@ public class LobbyTests
     }
 
     [Fact]
+    public void OpenedByItselfTheLobbyStartsOnTheConnectPanelAndFromAGameOnItsOverview()
+    {
+        using (Lobby lobby = new Lobby(false))
+        {
+            lobby.host.Options("--lobby");
+            lobby.Start();
+            lobby.Run("key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3");
+            Assert.Equal(ViewLayer.Lobby, lobby.host.core.currentView);
+            Assert.Equal(LobbyMenuId.Connect, View(lobby).lobbyView);
+        }
+        using (Lobby lobby = Lobby.InLobby(null, "--game", "com.example.quiznight"))
+        {
+            Assert.Equal("G002", lobby.host.core.GetViewManager<GameOverviewView>(ViewLayer.GameOverview).gameId);
+        }
+    }
+
+    [Fact]
     public void WithoutServerAdsTheSlotsFallBackToTheConfiguredOnes()
     {
-        Lobby lobby = new Lobby(false);
-        lobby.host.root = ViewLayer.Lobby;
-        lobby.host.activity.gamePackage = string.Empty;
-        lobby.host.activity.oem = "555";
-        using (lobby)
+        using (Lobby lobby = Lobby.InLobby(l => l.host.activity.oem = "555"))
         {
-            lobby.Start();
-            lobby.Run(Lobby.Connect(0), "wait 3");
             Assert.Equal(ConnectStatus.Preloaded, lobby.host.core.webData.adBillboardStatus);
             Assert.Equal(AdBillboardType.StaticRes, lobby.host.core.webData.adBillboardData[1].type);
             Assert.Equal(ViewLayer.None, View(lobby).lobbyBillboards.gameNextView[1].nextView);
@@ -63,11 +73,12 @@ public class LobbyTests
     }
 
     [Fact]
-    public void AnAdImageThatFailsRaisesTheAlert()
+    public void ATappedAdSlotOpensItsOwnAdWhoseFailingImageRaisesTheAlert()
     {
         using (Lobby lobby = Lobby.InLobby())
         {
-            lobby.Run("key RightArrow", "wait 0.5", "key RightArrow", "wait 0.5", "key RightArrow", "wait 0.5", "key Return", "wait 2");
+            lobby.Run("touch Game3", "wait 2");
+            Assert.Equal(ViewLayer.Ads, lobby.host.core.currentView);
             Assert.Contains("Content \"The ad could not be loaded.\"", lobby.host.Dump());
         }
     }
@@ -93,18 +104,16 @@ public class LobbyTests
     }
 
     [Fact]
-    public void ConnectPanelClicksAreLoggedToTheLogCenter()
+    public void AdClicksAreLoggedToTheLogCenter()
     {
         using (Lobby lobby = Lobby.InLobby())
         {
-            int before = Lobby.Server.logCenter.Count;
-            for (int i = 0; i < 8; i++) lobby.Run("key RightArrow", "wait 0.5");
-            Assert.Equal(LobbyMenuId.Connect, View(lobby).lobbyView);
-            lobby.Run("key Return", "wait 2");
+            lobby.Run("key RightArrow", "wait 0.5", "key RightArrow", "wait 0.5", "key Return", "wait 2");
 
-            Assert.Equal(ViewLayer.CustomerInformation, lobby.host.core.currentView);
-            Assert.Equal(before + 1, Lobby.Server.logCenter.Count);
-            Assert.Contains("\"logtype\":\"ADM_ClickSlot\",\"param\":{\"slot\":0,\"oem\":29}", Lobby.Server.logCenter.Last());
+            Assert.Equal(ViewLayer.Ads, lobby.host.core.currentView);
+            Assert.Single(Lobby.Server.logCenter);
+            // Slot 2 shows slot 1's ad, so its clicks count for slot 1.
+            Assert.Contains("\"logtype\":\"ADM_ClickSlot\",\"param\":{\"slot\":1,\"oem\":29}", Lobby.Server.logCenter.Last());
         }
     }
 
@@ -113,7 +122,7 @@ public class LobbyTests
     {
         using (Lobby lobby = new Lobby(false))
         {
-            lobby.host.inputGui = true;
+            lobby.host.Options("--lobby", "--gui");
             lobby.Start();
             Assert.Contains("GUI: Right", lobby.host.Dump());
             lobby.Run("click 1850 890", "wait 1");
@@ -126,6 +135,11 @@ public class LobbyTests
     {
         using (Lobby lobby = Lobby.InLobby())
         {
+            // An item of another panel is refused.
+            lobby.Run("touch Member2", "wait 1");
+            Assert.Equal(ViewLayer.Lobby, lobby.host.core.currentView);
+            Assert.False(lobby.host.Quit);
+
             lobby.Run("click 900 80", "wait 1");
             Assert.Equal(LobbyMenuId.Member, View(lobby).lobbyView);
 
@@ -147,15 +161,9 @@ public class LobbyTests
     [Fact]
     public void AfterAGameTheLobbyReopensItsOverview()
     {
-        Lobby lobby = new Lobby(false);
-        lobby.host.root = ViewLayer.Lobby;
-        Directory.CreateDirectory(Path.Combine(lobby.host.dataPath, "persistent"));
-        File.WriteAllText(Path.Combine(lobby.host.dataPath, "persistent", "PlayerPrefs.json"),
-            "{\"Restart\":1,\"RestartPackagename\":\"com.example.quiznight\"}");
-        using (lobby)
+        // The phone connects after the game list has loaded.
+        using (Lobby lobby = Lobby.InLobby(l => l.Prefs("{\"Restart\":1,\"RestartPackagename\":\"com.example.quiznight\"}")))
         {
-            lobby.host.Start();
-            lobby.Run(Lobby.Connect(0), "wait 3");
             Assert.Equal(ViewLayer.GameOverview, lobby.host.core.currentView);
             Assert.Equal("G002", lobby.host.core.playGameId);
             Assert.False(PlayerPrefs.HasKey("Restart"));
@@ -166,15 +174,28 @@ public class LobbyTests
     public void ALobbyThatCrashedMidRechargeReopensOnTheMemberPanel()
     {
         Lobby lobby = new Lobby(false);
-        lobby.host.root = ViewLayer.Lobby;
-        lobby.host.activity.gamePackage = string.Empty;
-        Directory.CreateDirectory(Path.Combine(lobby.host.dataPath, "persistent"));
-        File.WriteAllText(Path.Combine(lobby.host.dataPath, "persistent", "PlayerPrefs.json"), "{\"LobbyCrash\":1}");
+        lobby.host.Options("--lobby");
+        lobby.Prefs("{\"LobbyCrash\":1}");
         using (lobby)
         {
             lobby.host.Start();
             lobby.Run(Lobby.Connect(0) + "\\tClient\\tLOBBYCRASH:0", "wait 3");
             Assert.Equal(LobbyMenuId.Member, View(lobby).lobbyView);
+        }
+    }
+
+    [Fact]
+    public void NetworkBackInTheLobbyLoadsTheAds()
+    {
+        using (Lobby lobby = new Lobby(false))
+        {
+            lobby.host.Options("--lobby");
+            lobby.Start();
+            lobby.Run("android NetworkState false", Lobby.Connect(0), "wait 3");
+            Assert.Equal(ConnectStatus.None, lobby.host.core.webData.adBillboardStatus);
+            lobby.Run("android NetworkState true", "wait 3");
+            Assert.Equal(ConnectStatus.Complete, lobby.host.core.webData.adBillboardStatus);
+            Assert.NotNull(GameObject.Find("Game1").GetComponent<MeshRenderer>().material.mainTexture);
         }
     }
 

@@ -43,7 +43,7 @@ public class LobbyHost
     public AndroidActivity activity;
     public SystemConfigs configs;
     public Core core;
-    /// <summary>Set before Start to put the on-screen GUI controller in the scene.</summary>
+    /// <summary>Set before Start (--gui) to put the on-screen GUI controller in the scene.</summary>
     public bool inputGui;
 
     public LobbyHost(string dataPath)
@@ -54,11 +54,28 @@ public class LobbyHost
 
     public bool Quit { get { return UnityPlayer.quit; } }
 
+    /// <summary>The start's options: --lobby (the Lobby with all games, opened from the TV's own
+    /// launcher), --gui (the on-screen GUI controller), --game &lt;package&gt; (the game whose
+    /// launcher opened the lobby).</summary>
+    public void Options(params string[] args)
+    {
+        if (args.Contains("--lobby"))
+        {
+            root = ViewLayer.Lobby;
+            activity.gamePackage = string.Empty;
+        }
+        inputGui = args.Contains("--gui");
+        int game = Array.IndexOf(args, "--game");
+        if (game >= 0) activity.gamePackage = args[game + 1];
+    }
+
     public void Start()
     {
         UnityPlayer.Reset(Path.Combine(dataPath, "persistent"));
         AndroidJavaObject.currentActivity = activity;
         configs = (SystemConfigs)Resources.Load("settings/SystemConfigs");
+        // Each scene holds its own button rows; the lobby scene's are those its overview handles.
+        if (root == ViewLayer.Lobby) configs.gameOverviewButtons = (GameOverviewButtons)Resources.Load("settings/LobbyGameOverviewButtons");
 
         UnityPlayer.AddComponent<Camera>(new GameObject("Main Camera"));
 
@@ -174,7 +191,9 @@ public class LobbyHost
         }
         GameObject go = new GameObject(name);
         go.SetActive(false);
-        Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).Single(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+        Type[] types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t)).ToArray();
+        if (types.Length != 1) throw new ArgumentException("no single behaviour named " + name);
+        Type type = types[0];
         Component behaviour = UnityPlayer.AddComponent(go, type);
         foreach (FieldInfo f in type.GetFields().Where(f => f.GetValue(behaviour) == null))
         {

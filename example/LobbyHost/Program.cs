@@ -1,6 +1,6 @@
 // Starts the lobby on the stand-ins and reads one command a line from standard input
-// (see README: key, android, touch, click, wait, dump, add, quit). With --lobby the scene's main
-// screen is the Lobby with all games instead of the one-game Home.
+// (see README: key, android, touch, swipe, click, focus, wait, dump, type, add, quit). The options
+// (--lobby, --gui, --game <package>) are LobbyHost.Options'.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,12 +9,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        bool lobby = args.Contains("--lobby");
-        string[] paths = args.Where(a => a != "--lobby").ToArray();
+        int game = Array.IndexOf(args, "--game");
+        string[] paths = args.Where((a, i) => !a.StartsWith("--") && (game < 0 || i != game + 1)).ToArray();
         string data = paths.Length > 0 ? paths[0] : Path.Combine(Path.GetTempPath(), "lobby-host");
         using LobbyServer.Server server = new LobbyServer.Server();
         LobbyHost host = new LobbyHost(data);
-        if (lobby) host.root = PribeLor.SmartTvLobby.Settings.ViewLayer.Lobby;
+        host.Options(args);
         host.Start();
         string line;
         while (!host.Quit && (line = Console.ReadLine()) != null)

@@ -82,11 +82,12 @@ namespace PribeLor.SmartTvLobby.Controller {
                         }
 
                         RaycastHit hitInfo;
-                        // A tap on a collider records its name and disables touch control.
+                        // A tap on a collider records its name and disables touch control; a
+                        // refused tap re-enables it in TouchNextView.
                         if(Physics.Raycast(inputRay, out hitInfo) && !Sliding) {
                             touchItemName = hitInfo.collider.name;
-                            TouchCheck(hitInfo.collider.transform);
                             touchCanControl = false;
+                            TouchCheck(hitInfo.collider.transform);
                         }else{
                             Sliding = false;
                         }
@@ -177,9 +178,9 @@ namespace PribeLor.SmartTvLobby.Controller {
                 data = GetLobbyTouchNextViewByName (refGameArea, touchItemName);
             }
 
-            // A next view of None is refused with the error sound and touch is re-enabled.
-            // Otherwise `Next` runs 0.25 s later and touch stays disabled.
-            if(data.nextView != ViewLayer.None) {
+            // A next view of None, or an item of another panel, is refused with the error sound
+            // and touch is re-enabled. Otherwise `Next` runs 0.25 s later and touch stays disabled.
+            if(data != null && data.nextView != ViewLayer.None) {
                 _manager.SetNextView(data);
                 _manager.Invoke("Next", 0.25f);
             }else{

@@ -25,6 +25,7 @@ namespace PribeLor.SmartTvLobby.Lobby
             // Unsubscribed in OnDestroy so the shared Entry event holds no reference to a
             // destroyed object.
             Entry.ins.updateCurrentTime += UpdateCurrentTime;
+            UpdateCurrentTime(Entry.ins.currentTime);
             dyPoint.transform.parent.gameObject.SetActive(true);
         }
         

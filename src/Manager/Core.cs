@@ -511,9 +511,13 @@ namespace PribeLor.SmartTvLobby.Manager
                 }
 
                 Log("ReloadGameOverview gameId:" + gameId);
-                if (currentView == ViewLayer.Home)
+                if (currentView == ViewLayer.Home || currentView == ViewLayer.GameList || currentView == ViewLayer.GameOverview)
                 {
                     _views[currentView].JumpToGameOverview(currentView, gameId);
+                }
+                else if (currentView == ViewLayer.Lobby)
+                {
+                    gameOverview.JumpToGameOverview(currentView, gameId);
                 }
                 else
                 {
@@ -640,6 +644,7 @@ namespace PribeLor.SmartTvLobby.Manager
             if (currentView == ViewLayer.Lobby)
             {
                 GetViewManager<LobbyView>(ViewLayer.Lobby).ReloadAd();
+                GetViewManager<LobbyView>(ViewLayer.Lobby).ReLoadtest();
             }
             else if (currentView == ViewLayer.GameList)
             {

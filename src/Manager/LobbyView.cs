@@ -60,6 +60,8 @@ namespace PribeLor.SmartTvLobby.Manager
 				core.AutoUserSignIn();
 				ModuleUtility.ins.RestartCheckMobileConnect();
 				isFirstIn = false;
+				// The AllGame load begun at SetOEM may have ended already; then go on at once.
+				if(WebData.gamelist[GameListType.AllGame].status!=ConnectStatus.None)ToGameover(GameListType.AllGame);
 				return;
 			}
 			// Init is subscribed before the load may finish synchronously in the else branch, so
@@ -118,7 +120,7 @@ namespace PribeLor.SmartTvLobby.Manager
 			core.ToView(nextView, idForNextView );
 			core.PlayAudio(AudioName.Click);
 
-			if(lobbyView == LobbyMenuId.Connect)
+			if(lobbyView == LobbyMenuId.Game)
 			{
 				int tmp = billboardId; 
 				// Slots 2, 5 and 6 share slot 1's ad, so clicks are logged against slot 1.
@@ -448,12 +450,14 @@ namespace PribeLor.SmartTvLobby.Manager
 					}
 				}
 				
-				// Once ads are available, touch areas with no target open Ads; the else branch
-				// reverses this.
+				// Once ads are available, touch areas with no target open Ads, each with its slot's
+				// ad; the else branch reverses this.
 				foreach(LobbyTouchItem touchItem in TouchController.ins.refGameArea)
 				{
 					if(touchItem.touchNextView.nextView==ViewLayer.None)
 						touchItem.touchNextView.nextView=ViewLayer.Ads;
+					if(touchItem.touchNextView.nextView==ViewLayer.Ads)
+						touchItem.touchNextView.id=lobbyBillboards.gameNextView[touchItem.objId].id;
 				}
 			}
 			else

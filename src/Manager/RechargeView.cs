@@ -64,17 +64,18 @@ namespace PribeLor.SmartTvLobby.Manager {
 
 		/// <summary>
 		/// Every outcome clears the crash flag and removes the screen; success moves Home focus to
-		/// the record button and advances from there, failure returns to the previous view.
+		/// the record button and advances from there (without Home, goes to nextView), failure
+		/// returns to the previous view.
 		/// </summary>
 		public void RechargeResult(bool result) {
 			PlayerPrefs.DeleteKey(core.configs.webDataKeys.prefLobbyCrash);
 			Debug.Log("DeleteKey prefLobbyCrash");
 			Destroy(viewObj.gameObject);
-			if (result) {
+			if (result && Core.ins.GetViewManager<HomeView>(ViewLayer.Home).viewObj) {
 				Core.ins.GetViewManager<HomeView>(ViewLayer.Home).viewObj.FocusButtonWithButtonType(GameButtonType.RechargeRecord);
 				Core.ins.GetViewManager<HomeView>(ViewLayer.Home).Next();
 			}
-			else core.ToView(previousView);
+			else core.ToView(result ? nextView : previousView);
 		}
 
 		public void SetMemberInfo() {

@@ -294,6 +294,8 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 						    Core.ins.GetViewManager<HomeView> (ViewLayer.Home).RemovePhoneIcon (deviceId);
 					    } else if (Core.ins.currentView == ViewLayer.Welcome) {
 						    Core.ins.GetViewManager<Welcome> (ViewLayer.Welcome).UpdateQRCode ();
+					    } else if (Core.ins.currentView == ViewLayer.Connect) {
+						    Core.ins.GetViewManager<ConnectView> (ViewLayer.Connect).UpdateQRCode ();
 					    }
 					    // Runs for every Disconnect, even when the id was not in devices.
 					    Core.ins.RemoveAccountInfo (deviceId);

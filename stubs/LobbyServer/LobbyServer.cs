@@ -220,7 +220,9 @@ namespace LobbyServer
                     if (!Signed(q, "userid", "gameid", "type", "orderid", "price")) return Status(ConnectStatus.None);
                     JObject account = Account("dyid", q["userid"]);
                     if (account == null) return Status(ConnectStatus.AccountError);
-                    int price = int.Parse(q["price"]), points = (int)account["points"];
+                    // The game's own monthly price is charged, whatever price the request names.
+                    int price = (int)Games.First(g => (string)g["gameId"] == q["gameid"])["pricelist"].First(p => (string)p["type"] == "Y")["price"];
+                    int points = (int)account["points"];
                     if (points < price) return Status(ConnectStatus.LackOfBalance);
                     account["points"] = points - price;
                     SetPermission((string)account["username"], q["gameid"], PermissionType.MonthlyRent);

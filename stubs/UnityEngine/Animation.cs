@@ -9,8 +9,11 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
+        public WrapMode wrapMode;
         internal AnimationEvent[] events = new AnimationEvent[0];
     }
+
+    public enum WrapMode { Default = 0, Loop = 2 }
 
     [Serializable]
     public class AnimationEvent
@@ -97,7 +100,12 @@ namespace UnityEngine
                 if (playing != state) break;
                 if ((from < e.time && e.time <= to) || (to <= e.time && e.time < from)) gameObject.SendMessage(e.functionName, e.stringParameter);
             }
-            if (playing == state && (state.time > state.length || state.time < 0))
+            if (playing == state && state.clip.wrapMode == WrapMode.Loop && state.time > state.length)
+            {
+                state.time -= state.length;
+                passed = state.time;
+            }
+            else if (playing == state && (state.time > state.length || state.time < 0))
             {
                 Stop();
             }
