@@ -15,6 +15,8 @@ public class GameTests
         {
             Assert.Contains("GUI: Install", lobby.host.Dump());
             Assert.Contains("GUI: Rent", lobby.host.Dump());
+            // Home has no Enter for the favourite button, so its rows leave it out.
+            Assert.DoesNotContain("GUI: Add to favorites", lobby.host.Dump());
             string log = lobby.Press(GameButtonType.Download);
             Assert.Contains("[TV] downloaded and installed com.example.starracer", log);
 
@@ -160,6 +162,8 @@ public class GameTests
             lobby.Run(Lobby.Login(0, "alice", "alice123"), "wait 2", "key Return", "wait 3");
             Assert.Equal(ViewLayer.GameOverview, lobby.host.core.currentView);
             Assert.Contains("Price \"300 points for 1 month(s) (about 30 RMB)\"", lobby.host.Dump());
+            // The lobby scene's rows hold only the buttons that the overview handles.
+            Assert.DoesNotContain("GUI: Recharge", lobby.host.Dump());
             GameOverviewView overview = lobby.host.core.GetViewManager<GameOverviewView>(ViewLayer.GameOverview);
             while (overview.gameoverview.ButtonType != GameButtonType.Pinned) lobby.Run("key RightArrow");
             lobby.Run("key Return", "wait 3");
@@ -186,6 +190,22 @@ public class GameTests
             lobby.Run("wait 2");
             Assert.DoesNotContain("Changing game...", lobby.host.Dump());
             Assert.Equal(ControlTarget.CurrentView, lobby.host.core.controlTarget);
+        }
+    }
+
+    [Fact]
+    public void InTheLobbySceneAnOutsideGameOpensItsOverviewAndAChangeLaunchesIt()
+    {
+        using (Lobby lobby = Lobby.InLobby(l => l.host.activity.installed.Add("com.example.starracer")))
+        {
+            lobby.Run("android GameOpenOutside com.example.quiznight", "wait 3");
+            Assert.Equal(ViewLayer.GameOverview, lobby.host.core.currentView);
+            Assert.Contains("GameName \"Quiz Night\"", lobby.host.Dump());
+
+            string log = lobby.Run("android ChangeLaunchGame com.example.starracer", "wait 3");
+            Assert.Contains("GameName \"Star Racer\"", lobby.host.Dump());
+            Assert.DoesNotContain("Changing game...", lobby.host.Dump());
+            Assert.Contains("[TV] launching Star Racer (com.example.starracer)", log);
         }
     }
 

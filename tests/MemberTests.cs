@@ -1,4 +1,6 @@
-using System.IO;
+using System.Linq;
+using PribeLor.SmartTvLobby.Gui;
+using PribeLor.SmartTvLobby.Manager;
 using PribeLor.SmartTvLobby.Settings;
 using UnityEngine;
 using Xunit;
@@ -8,9 +10,7 @@ public class MemberTests
     private static Lobby WithSavedAccount(string user, string password)
     {
         Lobby lobby = new Lobby(false);
-        Directory.CreateDirectory(Path.Combine(lobby.host.dataPath, "persistent"));
-        File.WriteAllText(Path.Combine(lobby.host.dataPath, "persistent", "PlayerPrefs.json"),
-            "{\"Username\":\"" + user + "\",\"Password\":\"" + password + "\"}");
+        lobby.Prefs("{\"Username\":\"" + user + "\",\"Password\":\"" + password + "\"}");
         lobby.Start();
         return lobby;
     }
@@ -91,6 +91,25 @@ public class MemberTests
     }
 
     [Fact]
+    public void SwitchingAccountSignsInAsTheChosenOne()
+    {
+        using (Lobby lobby = new Lobby().SignIn())
+        {
+            lobby.Run(Lobby.Connect(1), "wait 2", Lobby.Login(1, "bob", "bob456"), "wait 2");
+            lobby.Press(GameButtonType.SwitchAccount);
+            lobby.Run("key Return", "key DownArrow");
+            Assert.Contains("Item(Clone) \"<color=#ffff>bob</color>\"", lobby.host.Dump());
+            lobby.Run("key Return");
+            Assert.Contains("Title \"Switch to this account?\"", lobby.host.Dump());
+            lobby.Run("key Return", "wait 3");
+
+            Assert.Equal(ViewLayer.Home, lobby.host.core.currentView);
+            Assert.Equal("bob", lobby.host.core.currentAccount);
+            Assert.Contains("Account \"bob\"", lobby.host.Dump());
+        }
+    }
+
+    [Fact]
     public void ReloginSignsThePhoneOutOfTheChosenAccount()
     {
         using (Lobby lobby = new Lobby().SignIn())
@@ -117,6 +136,36 @@ public class MemberTests
 
             lobby.host.activity.rechargePaid = true;
             lobby.Press(GameButtonType.Recharge);
+            Assert.Equal(ViewLayer.PurchaseRecord, lobby.host.core.currentView);
+        }
+    }
+
+    [Fact]
+    public void InTheLobbySceneAGamesRechargeMessageOpensRechargeAndAPaidOneTheRecords()
+    {
+        using (Lobby lobby = Lobby.InLobby())
+        {
+            lobby.Run(Lobby.Login(0, "alice", "alice123"), "wait 2", "key DownArrow", "wait 1", "key Return", "wait 2");
+            string log = lobby.Run("android RecvMsg com.example.starracer\\tRecharge", "wait 2");
+            Assert.Contains("[TV] recharge on phone 0 for alice", log);
+            Assert.Equal(ViewLayer.Lobby, lobby.host.core.currentView);
+            Assert.Equal(LobbyMenuId.Member, lobby.host.core.GetViewManager<LobbyView>(ViewLayer.Lobby).lobbyView);
+
+            lobby.host.activity.rechargePaid = true;
+            lobby.Run("key Return", "wait 2");
+            Assert.Equal(ViewLayer.PurchaseRecord, lobby.host.core.currentView);
+        }
+    }
+
+    [Fact]
+    public void AClickOnAHomeButtonPressesIt()
+    {
+        using (Lobby lobby = new Lobby().SignIn())
+        {
+            GameOverviewButton button = UnityPlayer.Scene().Select(t => t.gameObject.GetComponent<GameOverviewButton>())
+                .First(b => b != null && b.type == GameButtonType.RechargeRecord);
+            Vector2 scale = button.manager.scale;
+            lobby.Run("click " + button.position.center.x * scale.x + " " + button.position.center.y * scale.y, "wait 2");
             Assert.Equal(ViewLayer.PurchaseRecord, lobby.host.core.currentView);
         }
     }

@@ -44,13 +44,17 @@ public class PairingTests
     }
 
     [Fact]
-    public void ConnectScreenReturnsHomeWhenAPhoneConnects()
+    public void ConnectScreenShowsAFreedSlotsCodeAndReturnsHomeWhenAPhoneConnects()
     {
         using (Lobby lobby = new Lobby())
         {
-            lobby.Run(Lobby.Connect(1), "wait 2", "android RecvMsg 1\\t2\\t1\\tDisconnect");
-            lobby.Run("key RightArrow", "key RightArrow", "key RightArrow", "key RightArrow", "key Return", "wait 1");
+            lobby.Run(Lobby.Connect(0), "wait 2", Lobby.Connect(1), "wait 2");
+            lobby.Press(GameButtonType.ToConnect);
             Assert.Equal(ViewLayer.Connect, lobby.host.core.currentView);
+            Assert.Contains("All phone slots are in use.", lobby.host.Dump());
+            lobby.Run("android RecvMsg 1\\t2\\t0\\tDisconnect", "wait 1");
+            Assert.DoesNotContain("All phone slots are in use.", lobby.host.Dump());
+
             lobby.Run("key RightArrow", "wait 1");
             lobby.Run(Lobby.Connect(0), "wait 2");
             Assert.Equal(ViewLayer.Home, lobby.host.core.currentView);

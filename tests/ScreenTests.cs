@@ -27,12 +27,16 @@ public class ScreenTests
     [Fact]
     public void AndroidAsksForSystemTextsAndSetsTheClock()
     {
-        using (Lobby lobby = new Lobby().SignIn())
+        using (Lobby lobby = new Lobby())
         {
+            // A time that came before Home was built shows there too.
+            lobby.Run("android CurrentTime 21:05");
+            lobby.SignIn();
+            Assert.Contains("Time \"21:05\"", lobby.host.Dump());
             Assert.Contains("[TV] system text app_name = Game Lobby", lobby.Run("android GetString app_name"));
             Assert.Contains("[TV] system text missing = ", lobby.Run("android GetString missing"));
-            lobby.Run("android CurrentTime 21:05");
-            Assert.Contains("Time \"21:05\"", lobby.host.Dump());
+            lobby.Run("android CurrentTime 21:06");
+            Assert.Contains("Time \"21:06\"", lobby.host.Dump());
             Assert.Contains("WindowFocusChange : false", lobby.Run("android WindowFocusChange false"));
         }
     }
@@ -88,6 +92,12 @@ public class ScreenTests
             lobby.Run("add TestLobbyPhones", "click Create", "type 0\t0\t0\tConnect\tName:Ann\tOS:Android\tModel:Pixel", "click +");
             Assert.Contains("GetPhone \"Pixel connected\"", lobby.host.Dump());
             Assert.Contains("Unity InitQRcode", lobby.Run("add TestStartToGame"));
+
+            // The new-year theme repeats its cycle once the intro has played.
+            lobby.Run("add NewYearLobby", "wait 3");
+            Assert.True(GameObject.Find("NewYearLobby(Clone)").GetComponent<Animation>().IsPlaying("NewYearCycle"));
+            Assert.Throws<System.ArgumentException>(() => lobby.host.Run("add NoSuchBehaviour"));
+            Assert.Throws<System.ArgumentException>(() => lobby.host.Run("add Welcome"));
         }
     }
 }

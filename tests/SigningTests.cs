@@ -18,7 +18,8 @@ public class SigningTests
 
         string url = paths.GetApiFullUrl("/signIn?u={0}&p={1}&sign={2}", "a b", 7);
 
-        Assert.Equal("http://127.0.0.1:1/signIn?u=a+b&p=7&sign=" + Core.MD5("a b7k"), url);
+        // The MD5 of "a b7k", worked out apart from the lobby.
+        Assert.Equal("http://127.0.0.1:1/signIn?u=a+b&p=7&sign=3fe607e79560407bbac10710f07ccd4d", url);
         Assert.Equal("http://127.0.0.1:1/getAmountList", paths.GetApiFullUrl("/getAmountList"));
     }
 }
