@@ -237,19 +237,6 @@ public class GameTests
     }
 
     [Fact]
-    public void WithoutTheServerListTheBundledGamesAreUsed()
-    {
-        Lobby lobby = new Lobby(false);
-        lobby.host.activity.oem = "555";
-        using (lobby)
-        {
-            lobby.Start();
-            Assert.Contains("Game List data use preloaded data : AllGame", lobby.Output);
-            Assert.Equal(2, lobby.host.core.webData.gamelist[GameListType.AllGame].list.Length);
-        }
-    }
-
-    [Fact]
     public void ImagesAreKeptOnDiskWithTheirVersion()
     {
         using (Lobby lobby = Lobby.InLobby())

@@ -62,10 +62,12 @@ public class LobbyTests
     }
 
     [Fact]
-    public void WithoutServerAdsTheSlotsFallBackToTheConfiguredOnes()
+    public void WithoutServerDataTheConfiguredAdsAndBundledGamesAreUsed()
     {
         using (Lobby lobby = Lobby.InLobby(l => l.host.activity.oem = "555"))
         {
+            Assert.Contains("Game List data use preloaded data : AllGame", lobby.Output);
+            Assert.Equal(2, lobby.host.core.webData.gamelist[GameListType.AllGame].list.Length);
             Assert.Equal(ConnectStatus.Preloaded, lobby.host.core.webData.adBillboardStatus);
             Assert.Equal(AdBillboardType.StaticRes, lobby.host.core.webData.adBillboardData[1].type);
             Assert.Equal(ViewLayer.None, View(lobby).lobbyBillboards.gameNextView[1].nextView);

@@ -94,8 +94,11 @@ public class ScreenTests
             Assert.Contains("Unity InitQRcode", lobby.Run("add TestStartToGame"));
 
             // The new-year theme repeats its cycle once the intro has played.
-            lobby.Run("add NewYearLobby", "wait 3");
-            Assert.True(GameObject.Find("NewYearLobby(Clone)").GetComponent<Animation>().IsPlaying("NewYearCycle"));
+            lobby.Run("add NewYearLobby");
+            Animation newYear = GameObject.Find("NewYearLobby(Clone)").GetComponent<Animation>();
+            Assert.True(newYear.IsPlaying("NewYearIntro"));
+            lobby.Run("wait 3");
+            Assert.True(newYear.IsPlaying("NewYearCycle"));
             Assert.Throws<System.ArgumentException>(() => lobby.host.Run("add NoSuchBehaviour"));
             Assert.Throws<System.ArgumentException>(() => lobby.host.Run("add Welcome"));
         }
