@@ -1,6 +1,6 @@
 // Starts the lobby on the stand-ins and reads one command a line from standard input
-// (see README: key, android, touch, swipe, click, focus, wait, dump, type, add, quit). The options
-// (--lobby, --gui, --game <package>) are LobbyHost.Options'.
+// (see README: key, android, touch, swipe, click, focus, wait, dump, type, add, quit), after the
+// options that LobbyHost.Options takes (--lobby, --gui, --game <package>) and a data folder.
 using System;
 using System.IO;
 using System.Linq;

@@ -98,8 +98,8 @@ namespace PribeLor.SmartTvLobby.Manager
 
         public override void SetInts(int[] ints)
         {
-            // adData is only set when the current view holds control. With any other target, adData keeps
-            // whatever it held before, and StartView reads it directly.
+            // adData is only set when the current view holds control. With any other target, adData
+            // keeps whatever it held before, and StartView reads it directly.
             if (this.core.controlTarget == ControlTarget.CurrentView)
             {
                 this.adIdx = ints[0];

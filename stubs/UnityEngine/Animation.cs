@@ -1,6 +1,7 @@
-// Stand-in for Unity's legacy Animation: a clip has a length and named events; Play runs it over
-// game time (backwards when its speed is negative) and calls each event's method by name on the
-// GameObject's scripts when its time is passed. Nothing is drawn.
+// Stand-in for Unity's legacy Animation: a clip has a length, named events and a wrap mode (Loop
+// starts it again at its end); Play runs it over game time (backwards when its speed is negative)
+// and calls each event's method by name on the GameObject's scripts when its time is passed.
+// Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
