@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using PribeLor.SmartTvLobby.Manager;
 using PribeLor.SmartTvLobby.Settings;
@@ -29,6 +30,21 @@ public class GameTests
             Assert.Equal(GameButtonType.Start, Home(lobby).viewObj.ButtonType);
 
             Assert.Contains("[TV] uninstalled com.example.starracer", lobby.Press(GameButtonType.Remove));
+        }
+    }
+
+    [Fact]
+    public void APreloadedGameIsCopiedOverAnOlderLongerFileAndInstalled()
+    {
+        using (Lobby lobby = new Lobby(false))
+        {
+            string apk = Path.Combine(lobby.host.dataPath, "sdcard", "apk", "quiznight.apk");
+            Directory.CreateDirectory(Path.GetDirectoryName(apk));
+            File.WriteAllText(apk, new string('#', 100));
+            lobby.Start();
+            lobby.Run(Lobby.Connect(0), "wait 2");
+            Assert.Contains("[TV] installed com.example.quiznight", lobby.Output);
+            Assert.DoesNotContain("#", File.ReadAllText(apk));
         }
     }
 
@@ -129,6 +145,19 @@ public class GameTests
             lobby.Run("key Return", "wait 3");
             Assert.Equal(ViewLayer.GameOverview, lobby.host.core.currentView);
             Assert.Contains("GameName \"Quiz Night\"", lobby.host.Dump());
+        }
+    }
+
+    [Fact]
+    public void TheCarouselStopsAtTheLastLoadedGameWhenTheServerCountsMore()
+    {
+        using (Lobby lobby = Lobby.InLobby())
+        {
+            lobby.host.core.GetViewManager<GameListView>(ViewLayer.GameList).visibleCount = 2;
+            lobby.Run("key DownArrow", "wait 1", "key Return", "wait 2");
+            lobby.host.core.webData.gamelist[GameListType.AllGame].total = 150;
+            lobby.Run("key RightArrow", "wait 1", "key RightArrow", "wait 1", "key RightArrow", "wait 1");
+            Assert.Contains("GUI: 3 / 150", lobby.host.Dump());
         }
     }
 

@@ -12,6 +12,7 @@ public class SignInTests
             string log = lobby.Run(Lobby.Login(0, "alice", "alice123"), "wait 2");
 
             Assert.Contains("UserSignIn complete : {\"status\":1,\"dyid\":\"1001\"", log);
+            Assert.DoesNotContain("alice123", log);
             Assert.Equal("1001", lobby.host.core.dyid);
             string screen = lobby.host.Dump();
             Assert.Contains("Account \"alice\"", screen);

@@ -422,6 +422,7 @@ namespace PribeLor.SmartTvLobby.Loading
                         string response_lobbyMenu = (string)adOptionString[Keys.responseAdLobbyMenu];
                         adBillboardData[i].lobbyMenu = (LobbyMenuId)(string.IsNullOrEmpty(response_lobbyMenu) ? LobbyMenuId.None :
                             System.Enum.Parse(typeof(LobbyMenuId), response_lobbyMenu, true));
+                        adBillboardData[i].detailList.Clear();
                         if (list[i][Keys.responseAdDetailCount].AsInt > 0)
                         {
                             JSONArray detail = list[i][Keys.responseAdDetailList].AsArray;

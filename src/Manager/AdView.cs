@@ -17,7 +17,7 @@ namespace PribeLor.SmartTvLobby.Manager
         public AdView.AdsImagesEnd imagesEnd;
         private int adIdx;
         private AdBillboardData adData;
-        private List<UnityEngine.Texture> images = new List<UnityEngine.Texture>();
+        private Dictionary<int, UnityEngine.Texture> images = new Dictionary<int, UnityEngine.Texture>();
         private int currentImageIdx;
         private AdsImages adsImages;
 
@@ -38,9 +38,8 @@ namespace PribeLor.SmartTvLobby.Manager
                 for (int i = 0; i < this.adData.detailList.Count; i++)
                 {
                     // Version -1 keeps these images out of the local cache. The index i goes along
-                    // as an argument, but LoadAdImagesEnd adds images in arrival order, so
-                    // on-screen order follows arrival, not i.
-                    ResourseManager.ins.loadImg(ImageType.AdList, this.adIdx.ToString(), -1, this.adData.detailList[i], new ResourseManager.LoadedImgCB(this.LoadAdImagesEnd), false, i);
+                    // as an argument, so LoadAdImagesEnd keeps the list's order whatever the arrival.
+                    ResourseManager.ins.loadImg(ImageType.AdList, this.adIdx.ToString(), -1, this.adData.detailList[i], new ResourseManager.LoadedImgCB(this.LoadAdImagesEnd), false, i, i);
                 }
             }
         }
@@ -48,8 +47,8 @@ namespace PribeLor.SmartTvLobby.Manager
         public override void Next()
         {
             // Input is ignored during a transition so the index cannot move ahead of what is
-            // shown.
-            if (this.adsImages.animation.isPlaying)
+            // shown, and before the slideshow exists there is nothing to step through.
+            if (!this.adsImages || this.adsImages.animation.isPlaying)
             {
                 return;
             }
@@ -58,11 +57,11 @@ namespace PribeLor.SmartTvLobby.Manager
 
         public override void Previous()
         {
-            if (this.adsImages.animation.isPlaying)
+            if (this.adsImages && this.adsImages.animation.isPlaying)
             {
                 return;
             }
-            this.adsImages.End();
+            if (this.adsImages) this.adsImages.End();
             this.core.ToView(this.previousView);
         }
 
@@ -181,13 +180,13 @@ namespace PribeLor.SmartTvLobby.Manager
 
         private void LoadAdImagesEnd(UnityEngine.Texture image, params object[] args)
         {
-            this.images.Add(image);
+            this.images[(int)args[0]] = image;
             // Waits until every request has reported, failures included, so no slideshow starts on
             // a partial set.
             if (this.images.Count == this.adData.detailList.Count)
             {
                 // A single failed image cancels the whole slideshow with an alert.
-                if (this.images.Contains(null))
+                if (this.images.ContainsValue(null))
                 {
                     this.core.ShowDialog(Languages.dialogErrorTitle, Languages.dialogAdImageLoadError, DialogType.Alert);
                 }

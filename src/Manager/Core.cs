@@ -789,10 +789,10 @@ namespace PribeLor.SmartTvLobby.Manager
                 return;
             }
 
+            hadError = true;
             Entry.ins.OnAndroidDailogCallback += OnAndroidDailogErrorQuitApp;
             Debug.LogError("AndroidError: " + string.Format("logString : {0} stackTrace : {1}", logString, stackTrace));
             ModuleUtility.ins.AndroidDialog(Languages.dialogSystemErrorTitle, Languages.dialogSystemErrorShutdown, Languages.dialogButtonOkey);
-            hadError = true;
         }
 
         private void OnAndroidDailogQuitApp(AndroidDialogReturn status)

@@ -254,7 +254,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				for (int i = 0; i < items.Count; i++) {
 					items [i].ToLeft (i);
 				}
-				if (shiftIdx < gameList.total - 1) {
+				if (shiftIdx < gameList.list.Length - 1) {
 					int addIdx = shiftIdx + 1;
 					Item item = ((Transform)Instantiate (PrefabNames.GetPrefab (PrefabNames.gameListItem))).GetComponent<Item> ();
 					item.StartNormalInit (addIdx, gameList.list [addIdx].name, GameTypeName (addIdx));

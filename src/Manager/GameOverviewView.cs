@@ -215,7 +215,9 @@ namespace PribeLor.SmartTvLobby.Manager
 			HideLoading ();
 			if (status) {
 				string msg = string.Format (Languages.monthlyRentPrice, WebData.gameOverviews [gameId].price);
-				msg += string.Format (Languages.gamePriceCommentRenminbi, core.GetRenminbi (WebData.gameOverviews [gameId].price));
+				if (core.amountRate > 0) {
+					msg += string.Format (Languages.gamePriceCommentRenminbi, core.GetRenminbi (WebData.gameOverviews [gameId].price));
+				}
 				Core.ins.ShowDialog (Languages.buyGameSucces, 
 					string.Format ("{0}\n{1}\n{2}{3}", 
 						WebData.gameOverviews [gameId].name,

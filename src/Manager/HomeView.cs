@@ -496,8 +496,11 @@ namespace PribeLor.SmartTvLobby.Manager
             {
                 var buyText = string.Format(Languages.monthlyRentPrice, WebData.gameOverviews[this.gameId].price);
 
-                // Unlike Next, the currency note is added here even when amountRate is 0.
-                buyText += string.Format(Languages.gamePriceCommentRenminbi, core.GetRenminbi(WebData.gameOverviews[gameId].price));
+                // As in Next, the currency note is added only when a positive conversion rate is set.
+                if (core.amountRate > 0)
+                {
+                    buyText += string.Format(Languages.gamePriceCommentRenminbi, core.GetRenminbi(WebData.gameOverviews[gameId].price));
+                }
 
                 var comment = string.Format("{0}\n{1}\n{2}{3}", WebData.gameOverviews[this.gameId].name, buyText, Languages.dyPointLeft, balance);
 

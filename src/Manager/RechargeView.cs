@@ -68,6 +68,8 @@ namespace PribeLor.SmartTvLobby.Manager {
 		/// returns to the previous view.
 		/// </summary>
 		public void RechargeResult(bool result) {
+			// The result ends the wait, so the device poll cannot report a second one.
+			StopAllCoroutines();
 			PlayerPrefs.DeleteKey(core.configs.webDataKeys.prefLobbyCrash);
 			Debug.Log("DeleteKey prefLobbyCrash");
 			Destroy(viewObj.gameObject);

@@ -28,9 +28,12 @@ namespace PribeLor.SmartTvLobby.Manager {
 				return;
 			}
 
-			// Only the first welcome layer watches for a phone; the coroutine survives step
-			// changes because StartView is called again on this same component.
-			if (core.currentView == ViewLayer.Welcome) StartCoroutine("CheckDeviceConnect");
+			// Only the first welcome layer watches for a phone; StartView runs again on this same
+			// component for each step, so the watcher of the step before is stopped first.
+			if (core.currentView == ViewLayer.Welcome) {
+				StopAllCoroutines();
+				StartCoroutine("CheckDeviceConnect");
+			}
 
 			_view = InstantiateAnimEvent<AnimEvent.Welcome>(PrefabNames.GetPrefab(PrefabNames.welcome[currentStep]));
 			_view.SetText(Languages.welcome[currentStep].text);

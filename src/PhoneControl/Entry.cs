@@ -76,10 +76,11 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 		/// </summary>
 		private void RecvMsg (string msg)
 		{
-			Debug.Log (msg);
 			// Messages are tab-separated; more than three fields means a phone command, three or
 			// fewer means a game notification.
 			string[] msgs = msg.Split ('\t');
+			// A login or password change carries the password, which is kept out of the log.
+			Debug.Log (msgs.Length > LOGIN_PASSWD_INDEX && (msgs [LOGIN_COMMAND_INDEX] == LOGIN_COMMAND || msgs [CHANGEPWD_COMMAND_INDEX] == CHANGEPWD_COMMAND) ? msg.Replace (msgs [LOGIN_PASSWD_INDEX], "***") : msg);
 			if (msgs.Length > 3) {
 				LobbyCommand (msgs, msg);
 			} else {

@@ -46,9 +46,7 @@ namespace PribeLor.SmartTvLobby.Settings
 				return string.Empty;
 			}
 			
-			// OpenOrCreate does not truncate, so a longer old file keeps its trailing bytes past
-			// the new data.
-			FileStream fileStream = File.Open(target, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+			FileStream fileStream = File.Open(target, FileMode.Create, FileAccess.ReadWrite);
 			BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 			binaryWriter.Write(apk.bytes);
 			binaryWriter.Close();

@@ -104,8 +104,7 @@ namespace PribeLor.SmartTvLobby.Settings
 				string md5String = string.Empty;
 				for(int i=0 ; i<valueList.Count ; i++)
 				{
-					// Skipped in the hash, but GetEncoding calls ToString on every value, so a
-					// null still throws there.
+					// Skipped in the hash, and GetEncoding writes it as empty text.
 					if(valueList[i] == null)
 					{
 						continue;
@@ -132,7 +131,7 @@ namespace PribeLor.SmartTvLobby.Settings
 			string[] res = new string[vals.Length];
 			for(int i=0 ; i<vals.Length ; i++)
 			{
-				res[i] = WWW.EscapeURL(vals[i].ToString());
+				res[i] = WWW.EscapeURL(System.Convert.ToString(vals[i]));
 			}
 			return res;
 		}
