@@ -364,7 +364,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
         /// <summary>
         /// Returns the x of the first button so the row is centred on half the screen width. For
         /// example with 3 buttons the middle one is centred and the first sits distance to its
-        /// left; with 2 buttons the first starts distance to the left of centre.
+        /// left; with 2 buttons the centre falls half a distance right of the first.
         /// </summary>
         private float GetFirstBtnX(List<GameButtonType> btnTypes)
         {
@@ -378,7 +378,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
             }
             else
             {
-                firstX = width - (btnTypes.Count / 2) * GameOverviewBtns.distance;
+                firstX = width - prefabBtn.position.width / 2 - (btnTypes.Count - 1) / 2f * GameOverviewBtns.distance;
             }
             return firstX;
         }

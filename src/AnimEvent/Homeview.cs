@@ -261,8 +261,8 @@ namespace PribeLor.SmartTvLobby.AnimEvent{
 			if(btnTypes.Count % 2 == 1){
 				firstX = center - testButton.position.width/2 - Mathf.Floor(btnTypes.Count / 2) * GameOverviewBtns.distance;
 			}else{
-				// Count/2 is integer division, which is exact here because the count is even.
-				firstX = center - btnTypes.Count/2 * GameOverviewBtns.distance;
+				// The two middle buttons sit half a distance either side of the centre.
+				firstX = center - testButton.position.width/2 - (btnTypes.Count - 1) / 2f * GameOverviewBtns.distance;
 			}
 			return firstX;
 		}

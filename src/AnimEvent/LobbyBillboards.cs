@@ -261,7 +261,10 @@ namespace PribeLor.SmartTvLobby.AnimEvent
 				Playback( item.up.target.animation );
 				MoveItemBorder( item.up.target, items[item.up.id].borderType );
 				// Reverses the old item's focus animation after the new one starts.
-				Backwind( currentAnim, currentAnim.clip.name );
+				if( currentAnim )
+				{
+					Backwind( currentAnim, currentAnim.clip.name );
+				}
 			}
 			else if( direction == Direction.Down )
 			{
@@ -386,6 +389,8 @@ namespace PribeLor.SmartTvLobby.AnimEvent
 						_manager.MoveMenu( Direction.Right );
 
 						_manager.lobbyView = item.right.menu;
+						// The target id indexes the area of the view entered, Member or Connect.
+						items = _manager.lobbyView == LobbyMenuId.Member ? memberArea : connectArea;
 					}
 					
 					SetTargetInfo( item.right );
@@ -395,9 +400,10 @@ namespace PribeLor.SmartTvLobby.AnimEvent
 						Playback( item.right.target.animation );
 					}
 
-					// The right branch does not check currentAnim for null, unlike the left
-					// branch.
-					Backwind( currentAnim, currentAnim.clip.name );
+					if( currentAnim )
+					{
+						Backwind( currentAnim, currentAnim.clip.name );
+					}
 					MoveItemBorder( item.right.target, items[item.right.id].borderType );
 				}
 			}

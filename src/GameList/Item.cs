@@ -143,6 +143,7 @@ public class Item : MonoBehaviour {
 		Destroy(mesh);
 		Destroy(gameName.renderer.material);
 		Destroy(gameType.renderer.material);
+		Destroy(loadFailText.renderer.material);
 		Destroy(gameObject);
 	}
 	

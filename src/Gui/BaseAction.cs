@@ -25,9 +25,12 @@ namespace PribeLor.SmartTvLobby.Gui {
             // `GUI.color` is global, so each element sets it before drawing.
             GUI.color = color;
             
-            // The element's own scale is applied around its center, after the global scale.
+            // The element's own scale is applied around its center, after the global scale, so the
+            // center is mapped through the current matrix as for the rotation below.
             if(scale != Vector2.one) {
-                GUIUtility.ScaleAroundPivot(scale, position.center);
+                GUIUtility.ScaleAroundPivot(scale,
+                                            new Vector2(position.center.x * GUI.matrix.m00 + GUI.matrix.m03,
+                                                        position.center.y * GUI.matrix.m11 + GUI.matrix.m13));
             }
 
             // The rotation pivot is mapped through the current matrix scale and offset. For

@@ -31,9 +31,10 @@ public class ThridGameClearButton : BaseAction {
 			keyModulePathList = new ArrayList(PlayerPrefsX.GetStringArray("ThirdGameModuldPathList"));
 			keyFullGameList = new ArrayList(PlayerPrefsX.GetIntArray("ThirdGameFullVersionList"));
 			
-			// RemoveAt throws if this index is outside any of the five lists.
+			// With no entry chosen at the index (none since the last removal) nothing is removed.
 			int id = ThirdGameComboBox.slectediD;
 			Debug.Log(id);
+			if (id < 0 || id >= keyNameList.Count) return;
 			keyNameList.RemoveAt(id);
 			keyGameIDList.RemoveAt(id);
 			keyPackageNameList.RemoveAt(id);
@@ -63,6 +64,7 @@ public class ThridGameClearButton : BaseAction {
 			}
 
 			ThirdGameComboBox.slectedItem = "GameName | GameID";
+			ThirdGameComboBox.slectediD = -1;
 
 		}
 	}
