@@ -137,14 +137,14 @@ namespace PribeLor.SmartTvLobby.Settings
 		}
 
 		/// <summary>
-		/// Same scheme as ParseForUrl, but a null value throws here.
+		/// Same scheme as ParseForUrl; a null value counts as empty text.
 		/// </summary>
 		public string GetSign(params object[] iVals)
 		{
 			string myMd5 = string.Empty;
 			for(int i=0;i<iVals.Length;i++)
 			{
-				myMd5 += iVals[i].ToString();
+				myMd5 += System.Convert.ToString(iVals[i]);
 			}
 			myMd5 += Core.ins.configs.key;
 			myMd5 = Core.MD5(myMd5);
