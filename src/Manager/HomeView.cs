@@ -39,12 +39,12 @@ namespace PribeLor.SmartTvLobby.Manager
         /// </summary>
         private bool IsLoading
         {
-            get { return !this.adBillboardLoaded; }
+            get { return !adBillboardLoaded; }
         }
 
         private void Awake()
         {
-            this.OnAllLoadEnd += this._OnAllLoadEnd;
+            OnAllLoadEnd += _OnAllLoadEnd;
         }
 
         public override void StartView()
@@ -52,19 +52,19 @@ namespace PribeLor.SmartTvLobby.Manager
             // A home object already exists and no reload was asked for, so the existing one is
             // reused instead of being rebuilt. The buttons are shown a moment later through
             // Invoke.
-            if (this.viewObj && !isReloadHome)
+            if (viewObj && !isReloadHome)
             {
                 viewObj.homeInformation.SetActive(true);
-                this.Invoke("ShowBtn", 0.01f);
+                Invoke("ShowBtn", 0.01f);
                 return;
             }
 
-            if (this.isReloadHome)
+            if (isReloadHome)
             {
                 // A reload destroys the old home objects first, so the Init path below builds
                 // fresh ones instead of finding them still present.
-                this.LeaveHomeRemove();
-                this.isReloadHome = false;
+                LeaveHomeRemove();
+                isReloadHome = false;
             }
 
             ShowLoading();
@@ -85,25 +85,25 @@ namespace PribeLor.SmartTvLobby.Manager
                 Core.Log("HomeView getGameList Timeout and open a dialog to Quit");
                 // Setting this flag stops Init from stacking the no-game-id dialog on top of the
                 // timeout dialog.
-                this.isFirstShowNoGameIdDialoged = true;
+                isFirstShowNoGameIdDialoged = true;
                 Core.ins.ShowDialog(core.configs.languages.dialogErrorTitle, core.configs.languages.LoadGameListTimeout, DialogType.Alert);
             }
 
             // Only the first open takes the game from the app's own package name. Later opens keep
             // the gameId set by SetString or by the previous open.
-            if (this.isFirstOpenHome)
+            if (isFirstOpenHome)
             {
-                this.gameId = WebData.gamelist[GameListType.AllGame].GetIdWithPackageName(ModuleUtility.ins.GetPackageNameFromGame());
-                this.isFirstOpenHome = false;
+                gameId = WebData.gamelist[GameListType.AllGame].GetIdWithPackageName(ModuleUtility.ins.GetPackageNameFromGame());
+                isFirstOpenHome = false;
             }
 
             core.AutoUserSignIn();
 
-            this.StartCoroutine(WebData.LoadGameOverview(this.gameId, this.OnLoadGameOverviewEnd));
+            StartCoroutine(WebData.LoadGameOverview(gameId, OnLoadGameOverviewEnd));
 
             // This runs right after the overview load starts, so it does not wait for that load.
             // Init is called from OnLoadGameOverviewEnd, not from here.
-            this.OnAllLoadEnd();
+            OnAllLoadEnd();
 
         }
 
@@ -120,34 +120,34 @@ namespace PribeLor.SmartTvLobby.Manager
                 return;
 
             core.PlayAudio(AudioName.Click);
-            this.clickType = viewObj.ButtonType;
-            Core.Log("Click button " + this.clickType);
+            clickType = viewObj.ButtonType;
+            Core.Log("Click button " + clickType);
 
-            if (this.clickType == GameButtonType.Start)
+            if (clickType == GameButtonType.Start)
             {
                 // Check device
                 if (Entry.ins.devices.Count > 0)
                 {
-                    this.LaunchGame();
+                    LaunchGame();
                 }
                 else
                 {
                     // With no controller device connected, Start becomes ToConnect. If a dialog
                     // answer reaches SetBool later, the switch there then matches no case.
-                    this.clickType = GameButtonType.ToConnect;
+                    clickType = GameButtonType.ToConnect;
                     ModuleUtility.ins.CustomToast(core.configs.languages.rechargeNoDevice, 3500);
-                    this.LeaveHomeRemove();
+                    LeaveHomeRemove();
                     core.ToView(ViewLayer.Connect);
                 }
             }
-            else if (this.clickType == GameButtonType.Rated)
+            else if (clickType == GameButtonType.Rated)
                 core.ToView(ViewLayer.Rated);
-            else if (this.clickType == GameButtonType.Download || this.clickType == GameButtonType.NeedUpdate || this.clickType == GameButtonType.NeedUpdateModule)
-                ModuleUtility.ins.DownloadAPKandInstall(this.gameId);
-            else if (this.clickType == GameButtonType.MonthlyRent || this.clickType == GameButtonType.Deadline)
+            else if (clickType == GameButtonType.Download || clickType == GameButtonType.NeedUpdate || clickType == GameButtonType.NeedUpdateModule)
+                ModuleUtility.ins.DownloadAPKandInstall(gameId);
+            else if (clickType == GameButtonType.MonthlyRent || clickType == GameButtonType.Deadline)
             {
-                this.viewObj.homeInformation.SetActive(false);
-                this.viewObj.ShowButtons(false);
+                viewObj.homeInformation.SetActive(false);
+                viewObj.ShowButtons(false);
                 // This reads gameOverviews[gameId] directly, so it assumes the overview for the
                 // current game was loaded.
                 var buyText = string.Format("{0}\n{1}", WebData.gameOverviews[gameId].name, string.Format(Languages.monthlyRentPrice, WebData.gameOverviews[gameId].price));
@@ -160,35 +160,35 @@ namespace PribeLor.SmartTvLobby.Manager
 
                 Core.ins.ShowDialog(Languages.monthlyRentQ, buyText);
             }
-            else if (this.clickType == GameButtonType.Remove)
-                ModuleUtility.ins.RemoveAPK(WebData.gamelist[GameListType.AllGame].GetContent(this.gameId).packageName);
-            else if (this.clickType == GameButtonType.Recharge)
+            else if (clickType == GameButtonType.Remove)
+                ModuleUtility.ins.RemoveAPK(WebData.gamelist[GameListType.AllGame].GetContent(gameId).packageName);
+            else if (clickType == GameButtonType.Recharge)
             {
-                this.viewObj.homeInformation.SetActive(false);
-                this.viewObj.ShowButtons(false);
+                viewObj.homeInformation.SetActive(false);
+                viewObj.ShowButtons(false);
                 core.ToView(ViewLayer.Recharge);
             }
-            else if (this.clickType == GameButtonType.RechargeRecord)
+            else if (clickType == GameButtonType.RechargeRecord)
             {
-                this.viewObj.homeInformation.SetActive(false);
-                this.viewObj.ShowButtons(false);
+                viewObj.homeInformation.SetActive(false);
+                viewObj.ShowButtons(false);
                 core.ToView(ViewLayer.PurchaseRecord);
             }
-            else if (this.clickType == GameButtonType.SwitchAccount)
+            else if (clickType == GameButtonType.SwitchAccount)
             {
-                this.viewObj.homeInformation.SetActive(false);
-                this.viewObj.ShowButtons(false);
+                viewObj.homeInformation.SetActive(false);
+                viewObj.ShowButtons(false);
                 core.ToView(ViewLayer.SwitchAccount);
             }
-            else if (this.clickType == GameButtonType.ToConnect)
+            else if (clickType == GameButtonType.ToConnect)
             {
-                this.LeaveHomeRemove();
+                LeaveHomeRemove();
                 core.ToView(ViewLayer.Connect);
             }
 
             // Touch control is turned back on half a second after every press, whichever branch
             // ran.
-            this.StartCoroutine(this.WaitNexted());
+            StartCoroutine(WaitNexted());
         }
 
         IEnumerator WaitNexted()
@@ -212,7 +212,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
         public override void ShowViewDebug()
         {
-            this.ShowViewDebug(KeyCode.None);
+            ShowViewDebug(KeyCode.None);
         }
 
         public override void ShowViewDebug(KeyCode keyCode)
@@ -241,52 +241,52 @@ namespace PribeLor.SmartTvLobby.Manager
                 ModuleUtility.ins.InstallAPKFromPath(apkPath);
             }
 
-            this.HideLoading();
+            HideLoading();
             // This removes Init from OnAllLoadEnd in case it was subscribed there. Awake
             // subscribes only _OnAllLoadEnd.
-            this.OnAllLoadEnd -= Init;
-            if (string.IsNullOrEmpty(this.gameId) && !this.isFirstShowNoGameIdDialoged)
+            OnAllLoadEnd -= Init;
+            if (string.IsNullOrEmpty(gameId) && !isFirstShowNoGameIdDialoged)
             {
                 Core.ins.ShowDialog(core.configs.languages.dialogErrorTitle, core.configs.languages.noGameID, DialogType.Alert);
-                this.isFirstShowNoGameIdDialoged = true;
+                isFirstShowNoGameIdDialoged = true;
             }
             core.PlayAudio(AudioName.BackgroundMusic, false);
 
             // themeText is part of viewObj and both are destroyed together in LeaveHomeRemove. So
             // a missing themeText means the whole home object needs creating.
-            if (!this.themeText)
+            if (!themeText)
             {
                 Core.Log("Homeview Init viewObj");
-                this.viewObj = this.InstantiateAnimEvent<Homeview>(PrefabNames.GetPrefab(PrefabNames.homeView));
+                viewObj = InstantiateAnimEvent<Homeview>(PrefabNames.GetPrefab(PrefabNames.homeView));
                 // With no gameId the view gets no content. Otherwise the overview entry must
                 // exist, or the dictionary lookup throws.
-                if (!string.IsNullOrEmpty(this.gameId))
-                    this.viewObj.Content = WebData.gameOverviews[this.gameId];
+                if (!string.IsNullOrEmpty(gameId))
+                    viewObj.Content = WebData.gameOverviews[gameId];
 
-                this.themeText = this.viewObj.transform.GetComponent<ThemeText>();
-                this.themeText.SetKeys(Languages.appKeySelect, Languages.appKeyQuit);
-                this.themeText.SetTvName();
-                this.themeText.SetOem(Core.ins.OemCode);
+                themeText = viewObj.transform.GetComponent<ThemeText>();
+                themeText.SetKeys(Languages.appKeySelect, Languages.appKeyQuit);
+                themeText.SetTvName();
+                themeText.SetOem(Core.ins.OemCode);
             }
 
-            if (!this.lobbyPhonesGUI)
+            if (!lobbyPhonesGUI)
             {
-                this.lobbyPhonesGUI = ((Transform)GameObject.Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyPhones))).GetComponent<LobbyPhonesGUI>();
+                lobbyPhonesGUI = ((Transform)GameObject.Instantiate(PrefabNames.GetPrefab(PrefabNames.lobbyPhones))).GetComponent<LobbyPhonesGUI>();
             }
-            this.SetMemberInfo();
+            SetMemberInfo();
 
-            this.ShowViewDebug();
+            ShowViewDebug();
 
         }
 
         public void AddPhoneIcon(int idx, DeviceHolder device)
         {
-            if (this.lobbyPhonesGUI) this.lobbyPhonesGUI.ShowDevice(idx, device);
+            if (lobbyPhonesGUI) lobbyPhonesGUI.ShowDevice(idx, device);
         }
 
         public void RemovePhoneIcon(int idx)
         {
-            if (this.lobbyPhonesGUI) this.lobbyPhonesGUI.HideDevice(idx);
+            if (lobbyPhonesGUI) lobbyPhonesGUI.HideDevice(idx);
         }
 
         public void SetMemberInfo()
@@ -294,23 +294,23 @@ namespace PribeLor.SmartTvLobby.Manager
             if (core.isAlive)
             {
                 var account = core.currentAccount;
-                if (this.themeText)
+                if (themeText)
                 {
                     // A name longer than accountLength keeps accountLength - 1 characters plus
                     // "..". With the default of 25, a 30-character name shows 24 characters and
                     // "..", 26 in all.
-                    this.themeText.account.text = account.Length > accountLength ?
+                    themeText.account.text = account.Length > accountLength ?
                          account.Substring(0, accountLength - 1) + ".." : account;
-                    this.themeText.dyPoint.text = core.dyPoint.ToString();
+                    themeText.dyPoint.text = core.dyPoint.ToString();
                 }
             }
             else
             {
-                if (this.themeText)
+                if (themeText)
                 {
-                    this.themeText.account.text = Languages.notLoggedIn;
+                    themeText.account.text = Languages.notLoggedIn;
                     // Signed out, the balance shows as 0 instead of the last known points.
-                    this.themeText.dyPoint.text = "0";
+                    themeText.dyPoint.text = "0";
                 }
             }
 
@@ -318,9 +318,9 @@ namespace PribeLor.SmartTvLobby.Manager
 
         private void ClearPhoneIcon()
         {
-            foreach (var lobbyIcon in this.phoneIcon)
+            foreach (var lobbyIcon in phoneIcon)
                 lobbyIcon.Value.Out();
-            this.phoneIcon.Clear();
+            phoneIcon.Clear();
         }
 
         private PhoneIcon InstantiatePhoneIcon(int idx, string os)
@@ -337,21 +337,21 @@ namespace PribeLor.SmartTvLobby.Manager
         /// </summary>
         public void LeaveHomeRemove()
         {
-            if (this.themeText) GameObject.DestroyImmediate(this.themeText.gameObject);
-            if (this.lobbyPhonesGUI) GameObject.DestroyImmediate(this.lobbyPhonesGUI.gameObject);
-            if (this.viewObj) GameObject.DestroyImmediate(this.viewObj.gameObject);
+            if (themeText) GameObject.DestroyImmediate(themeText.gameObject);
+            if (lobbyPhonesGUI) GameObject.DestroyImmediate(lobbyPhonesGUI.gameObject);
+            if (viewObj) GameObject.DestroyImmediate(viewObj.gameObject);
         }
 
         public override void JumpToGameOverview(ViewLayer currentView, string gameId)
         {
             base.JumpToGameOverview(currentView, gameId);
-            this.LeaveHomeRemove();
+            LeaveHomeRemove();
             core.ToView(ViewLayer.Home, new string[] { gameId });
         }
 
         public void RefreshHomeView()
         {
-            this.LeaveHomeRemove();
+            LeaveHomeRemove();
             core.ToView(ViewLayer.Home);
         }
 
@@ -365,11 +365,11 @@ namespace PribeLor.SmartTvLobby.Manager
         {
             // Init still runs when the game is unknown, so the screen builds without it. The
             // permission load is skipped in that case.
-            if (!WebData.gameOverviews.ContainsKey(this.gameId) || !WebData.gamelist[GameListType.AllGame].IsGameExist(this.gameId))
+            if (!WebData.gameOverviews.ContainsKey(gameId) || !WebData.gamelist[GameListType.AllGame].IsGameExist(gameId))
             {
-                Debug.Log("Has No Game:" + this.gameId);
-                this.HideLoading();
-                this.Init();
+                Debug.Log("Has No Game:" + gameId);
+                HideLoading();
+                Init();
             }
             else
             {
@@ -377,17 +377,17 @@ namespace PribeLor.SmartTvLobby.Manager
                 // status already held.
                 if (WebData.gamePermissionStatus == ConnectStatus.None)
                 {
-                    this.StartCoroutine(WebData.LoadGamePermission(this.Init));
+                    StartCoroutine(WebData.LoadGamePermission(Init));
                 }
-                else this.Init();
+                else Init();
             }
         }
 
         protected override void OnFocus()
         {
-            if (this.viewObj != null && core.currentView == ViewLayer.Home)
+            if (viewObj != null && core.currentView == ViewLayer.Home)
             {
-                this.viewObj.refreshButton();
+                viewObj.refreshButton();
             }
             if (core.currentView == ViewLayer.Home)
             {
@@ -397,11 +397,11 @@ namespace PribeLor.SmartTvLobby.Manager
 
         private void LaunchGame()
         {
-            Debug.Log(string.Format("LaunchGame : {0}", this.gameId));
-            var content = WebData.gamelist[GameListType.AllGame].GetContent(this.gameId);
+            Debug.Log(string.Format("LaunchGame : {0}", gameId));
+            var content = WebData.gamelist[GameListType.AllGame].GetContent(gameId);
             // The game is added to the recent list only when that list has fully loaded and does
             // not hold it yet, so it never appears twice.
-            if (WebData.gamelist.ContainsKey(GameListType.Recent) && WebData.gamelist[GameListType.Recent].status == ConnectStatus.Complete && !WebData.gamelist[GameListType.Recent].IsGameExist(this.gameId))
+            if (WebData.gamelist.ContainsKey(GameListType.Recent) && WebData.gamelist[GameListType.Recent].status == ConnectStatus.Complete && !WebData.gamelist[GameListType.Recent].IsGameExist(gameId))
             {
                 WebData.gamelist[GameListType.Recent].addContent(content);
             }
@@ -415,14 +415,14 @@ namespace PribeLor.SmartTvLobby.Manager
             }
             else
             {
-                var permission = WebData.getGamePermission(this.gameId).permission;
+                var permission = WebData.getGamePermission(gameId).permission;
                 var priceType = WebData.gameOverviews[gameId].priceType;
                 // Permission to launch is granted by an active monthly rent or by a priceType
                 // other than "Y". A priceType of "Y" without rent launches with false.
-                var isLaunch = (permission == PermissionType.MonthlyRent || priceType != "Y") ? true : false;
+                var isLaunch = permission == PermissionType.MonthlyRent || priceType != "Y";
 
                 Core.Log(string.Format("Launch Game packageName:{0} launchType:{1} permission:{2} priceType:{3}", content.packageName, isLaunch, permission, priceType));
-                ModuleUtility.ins.LaunchGame(this.gameId, content.packageName, content.name, isLaunch);
+                ModuleUtility.ins.LaunchGame(gameId, content.packageName, content.name, isLaunch);
             }
 
             
@@ -432,7 +432,7 @@ namespace PribeLor.SmartTvLobby.Manager
         {
             // Only the first string is read. An empty array throws here.
             Core.Log(string.Format("HomeView input string : {0}", strings[0]));
-            this.gameId = strings[0];
+            gameId = strings[0];
         }
 
         public override void SetBool(params bool[] bools)
@@ -443,7 +443,7 @@ namespace PribeLor.SmartTvLobby.Manager
             {
                 Debug.Log("IsNetworkUnusual");
                 isNetworkUnusual = false;
-                this.StartCoroutine(WebData.LoadGamePermission(this.RefreshHomeView));
+                StartCoroutine(WebData.LoadGamePermission(RefreshHomeView));
                 return;
             }
 
@@ -456,7 +456,7 @@ namespace PribeLor.SmartTvLobby.Manager
                 return;
             }
 
-            switch (this.clickType)
+            switch (clickType)
             {
                 case GameButtonType.Start:
                     Debug.Log("GameOverviewView click Start button alert to setBool");
@@ -469,20 +469,20 @@ namespace PribeLor.SmartTvLobby.Manager
                     if (bools[0])
                     {
                         Core.Log("submit monthly rent");
-                        this.ShowLoading();
-                        this.StartCoroutine(WebData.BuyGame(this.gameId, this.OnBuyGame));
-                        this.clickType = GameButtonType.None;
+                        ShowLoading();
+                        StartCoroutine(WebData.BuyGame(gameId, OnBuyGame));
+                        clickType = GameButtonType.None;
                     }
                     else
                     {
-                        this.viewObj.homeInformation.SetActive(true);
-                        this.viewObj.ShowButtons(true);
+                        viewObj.homeInformation.SetActive(true);
+                        viewObj.ShowButtons(true);
                         Core.Log("cancel monthly rent");
                     }
                     break;
                 case GameButtonType.None:
-                    this.viewObj.homeInformation.SetActive(true);
-                    this.viewObj.ShowButtons(true);
+                    viewObj.homeInformation.SetActive(true);
+                    viewObj.ShowButtons(true);
                     break;
             }
 
@@ -491,10 +491,10 @@ namespace PribeLor.SmartTvLobby.Manager
 
         public void OnBuyGame(bool status, int balance)
         {
-            this.HideLoading();
+            HideLoading();
             if (status)
             {
-                var buyText = string.Format(Languages.monthlyRentPrice, WebData.gameOverviews[this.gameId].price);
+                var buyText = string.Format(Languages.monthlyRentPrice, WebData.gameOverviews[gameId].price);
 
                 // As in Next, the currency note is added only when a positive conversion rate is set.
                 if (core.amountRate > 0)
@@ -502,7 +502,7 @@ namespace PribeLor.SmartTvLobby.Manager
                     buyText += string.Format(Languages.gamePriceCommentRenminbi, core.GetRenminbi(WebData.gameOverviews[gameId].price));
                 }
 
-                var comment = string.Format("{0}\n{1}\n{2}{3}", WebData.gameOverviews[this.gameId].name, buyText, Languages.dyPointLeft, balance);
+                var comment = string.Format("{0}\n{1}\n{2}{3}", WebData.gameOverviews[gameId].name, buyText, Languages.dyPointLeft, balance);
 
                 Core.ins.ShowDialog(Languages.buyGameSucces , comment, DialogType.Alert);
 
@@ -510,7 +510,7 @@ namespace PribeLor.SmartTvLobby.Manager
                 Core.ins.UpdateMemberInfo();
                 // Buttons are refreshed only after permissions reload, so the rented state appears
                 // once the server confirms it.
-                this.StartCoroutine(WebData.LoadGamePermission(this.viewObj.refreshButton));
+                StartCoroutine(WebData.LoadGamePermission(viewObj.refreshButton));
             }
             else
             {
@@ -525,7 +525,7 @@ namespace PribeLor.SmartTvLobby.Manager
                     Core.ins.ShowDialog(Languages.buyGameError, string.Empty, DialogType.Alert);
                 }
             }
-            this.clickType = GameButtonType.None;   
+            clickType = GameButtonType.None;   
         }
     }
 
