@@ -64,9 +64,9 @@ namespace PribeLor.SmartTvLobby.Manager
 
 		void Awake ()
 		{
-			OnAllLoadEnd += new AllLoadEnd (_OnAllLoadEnd);
-			WebData.onLoadGameListStart += new WebData.LoadGameListStart (OnLoadGameListStart);
-			WebData.onLoadGameListEnd += new WebData.LoadGameListEnd (OnLoadGameListEnd);
+			OnAllLoadEnd += _OnAllLoadEnd;
+			WebData.onLoadGameListStart += OnLoadGameListStart;
+			WebData.onLoadGameListEnd += OnLoadGameListEnd;
 		}
         
 
@@ -82,7 +82,7 @@ namespace PribeLor.SmartTvLobby.Manager
           if (IsLoading) {
             // Init is added here and removes itself when it runs, so it fires once per start while
             // loading.
-            OnAllLoadEnd += new AllLoadEnd (Init);
+            OnAllLoadEnd += Init;
             // A list that is already complete is not fetched again; the view only waits for the
             // permission load then.
             if (WebData.gamelist [type].status != ConnectStatus.Complete) {
@@ -163,7 +163,7 @@ namespace PribeLor.SmartTvLobby.Manager
 					ModuleUtility.ins.LaunchGame (gameContent.id, gameContent.packageName, gameContent.name, true);
 				} else {
 					ShowLoading ();
-					StartCoroutine (WebData.LoadGameOverview (gameContent.id, new WebData.LoadGameOverviewEnd (LoadGameOverviewEndForLaunchGame)));
+					StartCoroutine (WebData.LoadGameOverview (gameContent.id, LoadGameOverviewEndForLaunchGame));
 				}
 			} else {
 				// A game that is not installed opens its overview page instead, where it can be
@@ -181,13 +181,13 @@ namespace PribeLor.SmartTvLobby.Manager
 		private void Init ()
 		{
 			HideLoading ();
-			OnAllLoadEnd -= new AllLoadEnd (Init);
+			OnAllLoadEnd -= Init;
 			viewInfo = ((Component)Instantiate (PrefabNames.GetPrefab (PrefabNames.gameListUI))).GetComponent<ViewUI> ();
 			viewInfo.SetTitle (Languages.gameListTitle[(int)type]);
 			Core.Log ("143 ROBIN 帳號=" + core.currentAccount);
 			// Without an account only type 0 is filled; other lists show the login dialog and an
 			// empty count.
-			if (!string.IsNullOrEmpty (core.currentAccount) || (int)type == 0) {
+			if (!string.IsNullOrEmpty (core.currentAccount) || type == GameListType.AllGame) {
 				// A theme that exists means the items were built before, so only images are
 				// refreshed.
 				if (!viewTheme) {
@@ -464,7 +464,7 @@ namespace PribeLor.SmartTvLobby.Manager
 			string priceType = WebData.gameOverviews [gameContent.id].priceType;
 
 			// Monthly-rent permission always gives true; otherwise true unless priceType is "Y".
-			bool launchType = permission == PermissionType.MonthlyRent ? true : priceType != "Y" ? true : false;
+			bool launchType = permission == PermissionType.MonthlyRent || priceType != "Y";
 			HideLoading ();
 
 			HideItems ();

@@ -26,7 +26,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				return;
 			}
 			ShowLoading ();
-			StartCoroutine (WebData.LoadGameOverview (gameId, new WebData.LoadGameOverviewEnd (OnLoadGameOverviewEnd)));
+			StartCoroutine (WebData.LoadGameOverview (gameId, OnLoadGameOverviewEnd));
 		}
 
 		public override void Next ()
@@ -94,7 +94,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				Invoke ("LaunchGameForGameChange", core.configs.changeGameModalShowTime);
 			}
 			core.GetViewManager<LobbyView>(ViewLayer.Lobby).LeaveLobbyRemove();
-			gameoverview = this.InstantiateAnimEvent<GameOverview> (PrefabNames.GetPrefab (PrefabNames.gameOverview));
+			gameoverview = InstantiateAnimEvent<GameOverview> (PrefabNames.GetPrefab (PrefabNames.gameOverview));
 			gameoverview.Content = WebData.gameOverviews [gameId];
 			gameoverview.SetText (Languages);
 			// Copies the fresh rating into every list holding the game so the list views match.
@@ -226,7 +226,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				Core.ins.dyPoint = balance;
 				Core.ins.UpdateMemberInfo ();
 				// Permissions are reloaded so the buttons reflect the new rental.
-				StartCoroutine (WebData.LoadGamePermission (new WebData.LoadGamePermissionEnd (gameoverview.refreshButton)));
+				StartCoroutine (WebData.LoadGamePermission (gameoverview.refreshButton));
 			} else if (balance < 0) {
 				Core.ins.ShowDialog (Languages.buyGameError, Languages.dyPointNotEnough, DialogType.Alert);
 			} else {
@@ -257,7 +257,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				PermissionType permission = WebData.getGamePermission (gameId).permission;
 				string priceType = WebData.gameOverviews [gameId].priceType;
 
-				bool launchType = permission == PermissionType.MonthlyRent ? true : priceType != "Y" ? true : false;
+				bool launchType = permission == PermissionType.MonthlyRent || priceType != "Y";
 				Core.Log (string.Format ("Launch Game packageName:{0} launchType:{1} permission:{2} priceType:{3}",
 					gameContent.packageName, launchType, permission, priceType));
 				ModuleUtility.ins.LaunchGame (gameId, gameContent.packageName, gameContent.name, launchType);
@@ -280,7 +280,7 @@ namespace PribeLor.SmartTvLobby.Manager
 				HideLoading ();
 				Previous();
 			} else if (WebData.gamePermissionStatus == ConnectStatus.None) {
-				StartCoroutine (WebData.LoadGamePermission (new WebData.LoadGamePermissionEnd (OnLoadGamePermissionEnd)));
+				StartCoroutine (WebData.LoadGamePermission (OnLoadGamePermissionEnd));
 			} else {
 				Init ();
 			}
