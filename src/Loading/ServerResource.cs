@@ -11,10 +11,6 @@ namespace PribeLor.SmartTvLobby.Loading
     /// </summary>
     public class ServerResource : MonoBehaviour
     {
-        public ServerResource()
-        {
-        }
-
         protected SystemConfigs Configs 
         { 
             get 

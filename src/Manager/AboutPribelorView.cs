@@ -8,10 +8,6 @@ namespace PribeLor.SmartTvLobby.Manager
 
         AboutPribelor viewObj;
 
-        public AboutPribelorView()
-        {
-        }
-
         public override void StartView()
         {
             // The instance is kept so Previous can destroy it before switching views.

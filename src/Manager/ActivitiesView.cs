@@ -7,11 +7,6 @@ namespace PribeLor.SmartTvLobby.Manager
     /// </summary>
     public class ActivitiesView: View
     {
-        public ActivitiesView()
-        {
-            
-        }
-
         public override void StartView()
         {
             Next();

@@ -64,7 +64,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
         void ShowTargetStep()
         {
-            _view = InstantiateAnimEvent<PribeLor.SmartTvLobby.AnimEvent.Welcome> (PrefabNames.GetPrefab(PrefabNames.welcome[CurrentStepForWelcome]));
+            _view = InstantiateAnimEvent<AnimEvent.Welcome> (PrefabNames.GetPrefab(PrefabNames.welcome[CurrentStepForWelcome]));
             _view.SetText(Languages.welcome[CurrentStepForWelcome].text);
             UpdateQRCode();
             SetTvName();

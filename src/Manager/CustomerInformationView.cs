@@ -12,13 +12,9 @@ namespace PribeLor.SmartTvLobby.Manager
     {
         private CustomerInformation viewObj;
 
-        public CustomerInformationView () : base ()
-        {
-        }
-
         public override void StartView ()
         {
-            viewObj = this.InstantiateAnimEvent<CustomerInformation> (PrefabNames.GetPrefab (PrefabNames.customerInformation));
+            viewObj = InstantiateAnimEvent<CustomerInformation> (PrefabNames.GetPrefab (PrefabNames.customerInformation));
         }
 
         public override void Next ()
@@ -30,7 +26,7 @@ namespace PribeLor.SmartTvLobby.Manager
         {
             // The prefab is destroyed before switching back, so a later StartView creates a fresh
             // copy rather than a second one.
-            UnityEngine.Object.Destroy (viewObj.gameObject);
+            Destroy (viewObj.gameObject);
             core.ToView (previousView);
         }
     }

@@ -171,9 +171,9 @@ namespace PribeLor.SmartTvLobby.Manager
 
 		public override void ShowViewDebug ()
 		{
-			ShowViewDebug((KeyCode)0);
+			ShowViewDebug(KeyCode.None);
 		}
-		public override void ShowViewDebug (UnityEngine.KeyCode keyCode)
+		public override void ShowViewDebug (KeyCode keyCode)
 		{
 			Debug.LogWarning(string.Format("lobbyView:{0} idForNextView:{1} onMenu:{2} keyCode:{3}",lobbyView,idForNextView,onMenu,keyCode));
 		}
@@ -210,7 +210,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
 			// With no phone connected on first entry, start on the Connect panel with no next
 			// view.
-			if(PribeLor.SmartTvLobby.PhoneControl.Entry.ins.devices.Count==0&&isFirstIn)
+			if(Entry.ins.devices.Count==0&&isFirstIn)
 			{
 				lobbyView = LobbyMenuId.Connect;
 				nextView = ViewLayer.None;

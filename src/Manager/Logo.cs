@@ -10,7 +10,7 @@ namespace PribeLor.SmartTvLobby.Manager
 	/// </summary>
 	public class Logo : View
 	{
-		private PribeLor.SmartTvLobby.AnimEvent.Logo logo;
+		private AnimEvent.Logo logo;
 		bool Inited{get{return checkedLobbyVersion;}}
 		bool checkedLobbyVersion;
 
@@ -41,7 +41,7 @@ namespace PribeLor.SmartTvLobby.Manager
 			OnAllLoadEnd-= Init;
 			if(string.IsNullOrEmpty(core.configs.logoMovieFile))
 			{
-				logo = InstantiateAnimEvent<PribeLor.SmartTvLobby.AnimEvent.Logo>(PrefabNames.GetPrefab(PrefabNames.logo));
+				logo = InstantiateAnimEvent<AnimEvent.Logo>(PrefabNames.GetPrefab(PrefabNames.logo));
 				logo.animation.Play();
 			}
 			else
@@ -54,7 +54,7 @@ namespace PribeLor.SmartTvLobby.Manager
 					Next();
 				else
 				{
-					logo = InstantiateAnimEvent<PribeLor.SmartTvLobby.AnimEvent.Logo>(PrefabNames.GetPrefab(PrefabNames.logo));
+					logo = InstantiateAnimEvent<AnimEvent.Logo>(PrefabNames.GetPrefab(PrefabNames.logo));
 					logo.animation.Play();
 				}
 			}

@@ -14,10 +14,6 @@ namespace PribeLor.SmartTvLobby.Manager
 		MonthlyRentBtnStatus btnStatus;
 		MonthlyRent monthlyRent;
 
-		public MonthlyRentView ()
-		{
-		}
-
 		string gameId;
 		
 		public override void StartView ()
@@ -36,12 +32,12 @@ namespace PribeLor.SmartTvLobby.Manager
 			// Both buttons close the dialog and return; Okey only logs the submit.
 			if(btnStatus == MonthlyRentBtnStatus.Cancel)
 			{
-				UnityEngine.Object.Destroy(monthlyRent.gameObject);
+				Destroy(monthlyRent.gameObject);
 				core.ToView(previousView);
 				return;
 			}
 			Core.Log("submit monthly rent");
-			UnityEngine.Object.Destroy(monthlyRent.gameObject);
+			Destroy(monthlyRent.gameObject);
 			core.ToView(previousView);
 			
 		}

@@ -20,10 +20,6 @@ namespace PribeLor.SmartTvLobby.Manager
 
 		public List<PurchaseRecordContent> contents = new List<PurchaseRecordContent>();
 
-		public PurchaseRecordView ()
-		{
-		}
-
 		public override void StartView ()
 		{
 			ShowLoading();
@@ -51,7 +47,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
 			contents.Clear();
 
-			UnityEngine.Object.Destroy(recordUI.gameObject);
+			Destroy(recordUI.gameObject);
 			core.ToView(previousView);
 		}
 
@@ -66,7 +62,7 @@ namespace PribeLor.SmartTvLobby.Manager
 		
 		private void Init()
 		{
-			recordUI = ((Component)UnityEngine.Object.Instantiate(PrefabNames.GetPrefab(PrefabNames.purchaseRecord))).GetComponent<RecordUI>();
+			recordUI = ((Component)Instantiate(PrefabNames.GetPrefab(PrefabNames.purchaseRecord))).GetComponent<RecordUI>();
 
 			HideLoading();
 		}

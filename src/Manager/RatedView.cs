@@ -13,10 +13,6 @@ namespace PribeLor.SmartTvLobby.Manager
 	{
 		Rated rated;
 
-		public RatedView ()
-		{
-		}
-
 		public override void StartView ()
 		{
 			rated = InstantiateAnimEvent<Rated>(PrefabNames.GetPrefab(PrefabNames.rated));

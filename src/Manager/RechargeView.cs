@@ -10,11 +10,9 @@ using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
 using SimpleJSON;
 using UnityEngine;
-using Animator = UnityEngine.Animator;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
-using Random = System.Random;
 using System;
 
 #endregion

@@ -140,11 +140,11 @@ namespace PribeLor.SmartTvLobby.Manager {
 				throw new Exception("Sign out error");
 			}
 
-			JSONNode webData = JSONNode.Parse(json);
-			if (webData == null) throw new Exception("Sign out result no data");
-			if (webData.Count == 0) throw new Exception("Sign out result data is not JSON format");
+			JSONNode jsonNode = JSONNode.Parse(json);
+			if (jsonNode == null) throw new Exception("Sign out result no data");
+			if (jsonNode.Count == 0) throw new Exception("Sign out result data is not JSON format");
 
-			ConnectStatus status = (ConnectStatus) webData[Keys.responseStatus].AsInt;
+			ConnectStatus status = (ConnectStatus) jsonNode[Keys.responseStatus].AsInt;
 			if (status != ConnectStatus.Complete && status != ConnectStatus.MemberTokenFail) {
 				throw new Exception(json);
 			}

@@ -189,7 +189,6 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
 
     /// <summary>Named only in an alias of the lobby code; nothing calls it.</summary>
-    public class Animator : Behaviour { }
 
     public class Material : Object
     {
