@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Settings;
 using PribeLor.SmartTvLobby.Manager;
+using PribeLor.SmartTvLobby.PhoneControl;
 using SimpleJSON;
 using System.Text;
 
@@ -142,7 +143,7 @@ namespace PribeLor.SmartTvLobby.Loading
             if (listType == GameListType.AllGame)
             {
                 float fStop = Time.time + fLoadGameListTimeOut;
-                if (Core.ins.networkAvilable == true)
+                if (Core.ins.networkAvilable)
                 {
                     WWW www = new WWW(url);
 
@@ -175,7 +176,7 @@ namespace PribeLor.SmartTvLobby.Loading
                         }
                     }
                     //如果是time out 且有網覺得話直接顯示time out
-                    if (IsTimeout == true)
+                    if (IsTimeout)
                     {
                         IsLoadGameListTimeout = true;
                     }
@@ -201,7 +202,7 @@ namespace PribeLor.SmartTvLobby.Loading
                         }
                     }
 
-                    if (this.WebData.IsWaitShowLoadingDone == true)
+                    if (WebData.IsWaitShowLoadingDone)
                     {
                         Core.ins.ToView(ViewLayer.Home);
                     }
@@ -477,7 +478,7 @@ namespace PribeLor.SmartTvLobby.Loading
                 if (type == GameListType.AllGame)
                 {
                     foreach (GameListContent item in contents)
-                        PribeLor.SmartTvLobby.PhoneControl.ModuleUtility.ins.SetGameItemList(item.id, item.packageName);
+                        ModuleUtility.ins.SetGameItemList(item.id, item.packageName);
                 }
                 return true;
             }
@@ -748,8 +749,8 @@ namespace PribeLor.SmartTvLobby.Loading
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    this.WebData.onLoadGameListEnd += new PribeLor.SmartTvLobby.Loading.WebData.LoadGameListEnd(PribeLor.SmartTvLobby.Manager.Core.ins.RefreshGameoverViewBtn);
-                    this.StartCoroutine(PribeLor.SmartTvLobby.Manager.Core.ins.webData.LoadGameList(1, 1, 100));
+                    WebData.onLoadGameListEnd += Core.ins.RefreshGameoverViewBtn;
+                    StartCoroutine(Core.ins.webData.LoadGameList(1, 1, 100));
                 }
                 else
                 {
@@ -775,8 +776,8 @@ namespace PribeLor.SmartTvLobby.Loading
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    this.WebData.onLoadGameListEnd += new PribeLor.SmartTvLobby.Loading.WebData.LoadGameListEnd(PribeLor.SmartTvLobby.Manager.Core.ins.RefreshGameoverViewBtn);
-                    this.StartCoroutine(PribeLor.SmartTvLobby.Manager.Core.ins.webData.LoadGameList(1, 1, 100));
+                    WebData.onLoadGameListEnd += Core.ins.RefreshGameoverViewBtn;
+                    StartCoroutine(Core.ins.webData.LoadGameList(1, 1, 100));
                 }
                 else
                 {
@@ -790,8 +791,8 @@ namespace PribeLor.SmartTvLobby.Loading
             NormalLog("Start BuyGame");
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
-                string userId = PribeLor.SmartTvLobby.PhoneControl.ModuleUtility.ins.ParseDyIDToUserID(PribeLor.SmartTvLobby.Manager.Core.ins.dyid);
-                string oldGameId = PribeLor.SmartTvLobby.PhoneControl.ModuleUtility.ins.ConvertGameIDToOld(gameId);
+                string userId = ModuleUtility.ins.ParseDyIDToUserID(Core.ins.dyid);
+                string oldGameId = ModuleUtility.ins.ConvertGameIDToOld(gameId);
                 System.DateTime date = System.DateTime.Now;
                 string orderId = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}", date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second, date.Millisecond, gameId, userId);
                 int price = gameOverviews[gameId].price;
