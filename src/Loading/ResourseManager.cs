@@ -330,9 +330,7 @@ namespace PribeLor.SmartTvLobby.Loading
         /// <returns></returns>
         private Texture LoadLocalImage(string type, string id)
         {
-            Texture image = webImg.LoadLocalImage(type, id);
-
-            return image;
+            return webImg.LoadLocalImage(type, id);
         }
 
     }

@@ -10,9 +10,6 @@ namespace PribeLor.SmartTvLobby.Loading
     /// </summary>
     public class WebImages: ServerResource {
 
-        public WebImages():base(){
-        }
-
         private void Start()
         {
             Debug.LogWarning("WebImages start");

@@ -154,7 +154,6 @@ namespace PribeLor.SmartTvLobby.Settings
 
 		public string GetLogCenterPost(string dyid,LogTypeForApi logtype,Dictionary<string,object> param)
 		{
-			string vals = string.Empty;
 			LogCenter data = new LogCenter ();
 
 			// A non-numeric dyid makes Convert.ToInt64 throw; empty or null becomes 0.
@@ -171,9 +170,7 @@ namespace PribeLor.SmartTvLobby.Settings
 
 			data.logList.Add (detail);
 
-			vals = JsonConvert.SerializeObject(data);
-
-			return vals;
+			return JsonConvert.SerializeObject(data);
 		}
 
 		/// <summary>
