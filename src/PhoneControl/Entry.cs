@@ -5,7 +5,7 @@ using PribeLor.SmartTvLobby.Settings;
 using PribeLor.SmartTvLobby.Manager;
 using PribeLor.SmartTvLobby.Serializable;
 using PribeLor.SmartTvLobby.Loading;
-using SimpleJsonData = SimpleJSON;
+using SimpleJSON;
 
 namespace PribeLor.SmartTvLobby.PhoneControl
 {
@@ -116,7 +116,7 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 
 		private void LobbyAlive (string json)
 		{
-			var data = SimpleJsonData.JSONNode.Parse (json);
+			var data = JSONNode.Parse (json);
 			// An empty or unparsable reply marks the lobby as not alive without showing a dialog.
 			if ( data == null || data.Count == 0) {
 				Core.ins.isAlive = false;
@@ -163,8 +163,8 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 		private void SetOEM (string iValue)
 		{
 			Debug.Log ("SetOEM: " + iValue);
-			UnityEngine.Object.Destroy (ModuleUtility.ins.LoadingOem);
-			UnityEngine.Object.Destroy (ModuleUtility.ins.LoadingBg);
+			Destroy (ModuleUtility.ins.LoadingOem);
+			Destroy (ModuleUtility.ins.LoadingBg);
 			// An empty value falls back to the configured OEM code.
 			if (string.IsNullOrEmpty (iValue)) {
 				Core.ins.OemCode = Core.ins.configs.oem;
@@ -179,7 +179,7 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 			ModuleUtility.ins.InitQRCode ();
 			ModuleUtility.ins.SetToastResourcePath ();
 			Debug.Log (string.Format ("toastBackground : {0}", Core.ins.configs.paths.GetSaveImagePath (Core.ins.configs.paths.toastBackground)));
-			StartCoroutine (Core.ins.webData.LoadGameList (0, 1, 100));
+			StartCoroutine (Core.ins.webData.LoadGameList ((int)GameListType.AllGame, 1, 100));
 		}
 
 		private void ChangeLaunchGame (string packageName)
@@ -217,10 +217,10 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 		public void LobbyAliveFlag (string flag)
 		{
 			Core.Log ("LobbyaliveFlag : " + flag);
-			// Throws FormatException on non-numeric input; only the value 5 triggers a
+			// Throws FormatException on non-numeric input; only VerifiedStatus triggers a
 			// verification check.
 			int value = Convert.ToInt32 (flag);
-			if (value == 5) {
+			if (value == (int)LobbyGetUserType.VerifiedStatus) {
 				Core.ins.GetAccountVerifiedStatus ();
 			}
 		}
@@ -378,8 +378,7 @@ namespace PribeLor.SmartTvLobby.PhoneControl
 			if (keyActive != RecvKeyActive.Dn) {
 				return false;
 			}
-			bool check = CheckKey (keyCode);
-			return check;
+			return CheckKey (keyCode);
 		}
 
 		/// <summary>

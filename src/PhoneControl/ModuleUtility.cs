@@ -307,19 +307,19 @@ public class ModuleUtility : MonoBehaviour {
     public void DownloadAPKandInstall(string gameId)
     {
         Core.Log("Download and install apk : " + gameId);
-        int result = obj_MainActivity.Call<int>("DownloadAPKandInstall", Core.ins.configs.paths.GetAppLoadPath(Core.ins.OemCode), gameId, sdataPath);
+        obj_MainActivity.Call<int>("DownloadAPKandInstall", Core.ins.configs.paths.GetAppLoadPath(Core.ins.OemCode), gameId, sdataPath);
     }
 
     public void InstallAPKFromPath(string path)
     {
         Core.Log("InstallAPKFromPath : " + path);
-        int result = obj_MainActivity.Call<int>("InstallAPKFromPath", path);
+        obj_MainActivity.Call<int>("InstallAPKFromPath", path);
     }
 
     public void RemoveAPK(string package)
     {
         Core.Log("Uninstall game : " + package);
-        int result = obj_MainActivity.Call<int>("UninstallAPK", package);
+        obj_MainActivity.Call<int>("UninstallAPK", package);
     }
 
     public bool CallPhoneRecharge()
@@ -333,18 +333,17 @@ public class ModuleUtility : MonoBehaviour {
         }
 
         int deviceNum = Entry.ins.GetMinDeviceNum();
-        // The device number is passed to the recharge view even when it is the 999 rejected just
+        // The device number is passed to the recharge view even when it is the INVALID_DEVICE_NUM rejected just
         // below.
         Core.ins.GetViewManager<RechargeView>(ViewLayer.Recharge).deviceNum = deviceNum;
         Debug.Log("DeviceNum: " + deviceNum);
-        // 999 is treated as the value returned when no valid device number exists.
-        if (deviceNum == 999)
+        if (deviceNum == Entry.INVALID_DEVICE_NUM)
         {
             Core.Log("CallPhoneRecharge : Invalid device number");
             return false;
         }
 
-        int result = obj_MainActivity.Call<int>("CallPhoneRecharge", deviceNum, Core.ins.currentAccount, Core.ins.dyid);
+        obj_MainActivity.Call<int>("CallPhoneRecharge", deviceNum, Core.ins.currentAccount, Core.ins.dyid);
         return true;
     }
 
@@ -451,8 +450,8 @@ public class ModuleUtility : MonoBehaviour {
     public void RegisterNetworkBoardcast()
     {
         Core.Log("RegisterNetworkBoardcast");
-        int resule = obj_MainActivity.Call<int>("registerNetworkBoardcast");
-        Core.Log("RegisterNetworkBoardcast result: " + resule);
+        int result = obj_MainActivity.Call<int>("registerNetworkBoardcast");
+        Core.Log("RegisterNetworkBoardcast result: " + result);
     }
 
     public int GetVersionCode()
