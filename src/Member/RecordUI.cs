@@ -62,12 +62,12 @@ namespace PribeLor.SmartTvLobby.Member {
 			// Shows at most itemCount records; with 25 records and itemCount 10, only the first 10
 			// are listed.
 			for (int i = 0; i < Mathf.Min(manager.contents.Count, itemCount); i++) {
-				MenuItem rtn = ((Transform) Instantiate(nativeItem)).GetComponent<MenuItem>();
-				rtn.SetText(string.Format(TEXT_FORMAT, i == 0 ? focusTextColor : itemTextColor, manager.contents[i].itemName));
+				MenuItem item = ((Transform) Instantiate(nativeItem)).GetComponent<MenuItem>();
+				item.SetText(string.Format(TEXT_FORMAT, i == 0 ? focusTextColor : itemTextColor, manager.contents[i].itemName));
 				// Rows step down by itemInterval; row 2 sits 1.1 units below the template.
-				rtn.transform.position = new Vector3(nativeItem.position.x, nativeItem.position.y - itemInterval * i, nativeItem.position.z);
-				rtn.transform.parent = transform;
-				menuItem.Add(rtn);
+				item.transform.position = new Vector3(nativeItem.position.x, nativeItem.position.y - itemInterval * i, nativeItem.position.z);
+				item.transform.parent = transform;
+				menuItem.Add(item);
 			}
 
 			itemFocus.transform.position = new Vector3(itemFocus.transform.position.x, menuItem[0].transform.position.y + focusOffset, itemFocus.transform.position.z);
@@ -97,12 +97,12 @@ namespace PribeLor.SmartTvLobby.Member {
 
 			// Detail lines are capped at contentCount; extra lines are not shown.
 			for (int i = 0; i < Mathf.Min(manager.contents[idx].data.Length, contentCount); i++) {
-				TextMesh rtn = ((Transform) Instantiate(nativeContent)).GetComponent<TextMesh>();
-				rtn.text = manager.contents[idx].data[i];
-				rtn.transform.position = new Vector3(nativeContent.position.x, nativeContent.position.y - contentInterval * i, nativeContent.position.z);
-				rtn.transform.parent = transform;
-				rtn.gameObject.SetActive(true);
-				contentText.Add(rtn);
+				TextMesh line = ((Transform) Instantiate(nativeContent)).GetComponent<TextMesh>();
+				line.text = manager.contents[idx].data[i];
+				line.transform.position = new Vector3(nativeContent.position.x, nativeContent.position.y - contentInterval * i, nativeContent.position.z);
+				line.transform.parent = transform;
+				line.gameObject.SetActive(true);
+				contentText.Add(line);
 			}
 		}
 

@@ -137,13 +137,13 @@ namespace PribeLor.SmartTvLobby.Member {
 		}
 
 		void CreateMenuItem(int n, string text) {
-			MenuItem rtn = ((Transform)Instantiate(nativeItem)).GetComponent<MenuItem>();
+			MenuItem item = ((Transform)Instantiate(nativeItem)).GetComponent<MenuItem>();
 			// Long names are cut to menuTextLength-1 characters plus "..", so 20 gives 19
 			// characters and the dots.
-			rtn.SetText(string.Format(TEXT_FORMAT, n == idx ? focusTextColor : itemTextColor, text.Length > menuTextLength ? (text.Substring(0, menuTextLength - 1) + "..") : text));
-			rtn.transform.position = new Vector3(nativeItem.position.x, nativeItem.position.y - itemInterval * n, nativeItem.position.z);
-			rtn.transform.parent = transform;
-			menuItem.Add(rtn);
+			item.SetText(string.Format(TEXT_FORMAT, n == idx ? focusTextColor : itemTextColor, text.Length > menuTextLength ? (text.Substring(0, menuTextLength - 1) + "..") : text));
+			item.transform.position = new Vector3(nativeItem.position.x, nativeItem.position.y - itemInterval * n, nativeItem.position.z);
+			item.transform.parent = transform;
+			menuItem.Add(item);
 			menuText.Add(text);
 		}
 
