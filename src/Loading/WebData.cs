@@ -127,7 +127,7 @@ namespace PribeLor.SmartTvLobby.Loading
             GameListType listType = (GameListType)type;
 
             string aSign = string.Empty;
-            if (type == 0)
+            if (listType == GameListType.AllGame)
             {
                 aSign = Paths.GetSign(new object[4] { Core.ins.OemCode, type, start, length });
             }
@@ -304,7 +304,7 @@ namespace PribeLor.SmartTvLobby.Loading
             if (!string.IsNullOrEmpty(Core.ins.dyid))
             {
                 Core.Log(Log.loadGamePermission);
-                WWW www = new WWW(Paths.GetApiFullUrl(Paths.apiLobbyGetUserCommSnapshot, Core.ins.dyid, Core.ins.token, 2));
+                WWW www = new WWW(Paths.GetApiFullUrl(Paths.apiLobbyGetUserCommSnapshot, Core.ins.dyid, Core.ins.token, (int)LobbyGetUserType.Rantlist));
                 NormalLog("LoadGamePermission : {0}", www.url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
@@ -642,7 +642,7 @@ namespace PribeLor.SmartTvLobby.Loading
         {
             try
             {
-                string json = cache.GetDataGameList(Core.ins.OemCode, Core.ins.dyid, 0, start, length);
+                string json = cache.GetDataGameList(Core.ins.OemCode, Core.ins.dyid, (int)GameListType.AllGame, start, length);
                 if (!UpdateGameList(json, GameListType.AllGame))
                     UsePreloadedAllGameList();
             }
@@ -750,7 +750,7 @@ namespace PribeLor.SmartTvLobby.Loading
                 if (string.IsNullOrEmpty(www.error))
                 {
                     WebData.onLoadGameListEnd += Core.ins.RefreshGameoverViewBtn;
-                    StartCoroutine(Core.ins.webData.LoadGameList(1, 1, 100));
+                    StartCoroutine(Core.ins.webData.LoadGameList((int)GameListType.Favorites, 1, 100));
                 }
                 else
                 {
@@ -777,7 +777,7 @@ namespace PribeLor.SmartTvLobby.Loading
                 if (string.IsNullOrEmpty(www.error))
                 {
                     WebData.onLoadGameListEnd += Core.ins.RefreshGameoverViewBtn;
-                    StartCoroutine(Core.ins.webData.LoadGameList(1, 1, 100));
+                    StartCoroutine(Core.ins.webData.LoadGameList((int)GameListType.Favorites, 1, 100));
                 }
                 else
                 {

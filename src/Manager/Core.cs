@@ -160,7 +160,7 @@ namespace PribeLor.SmartTvLobby.Manager
 
             string key = accountInfo.SaveKey;
 
-            if (!accountList.ContainsKey(key) && accountInfo.deviceId != -1)
+            if (!accountList.ContainsKey(key) && accountInfo.deviceId != AccountInfo.LOBBY_DEVICEID)
             {
                 accountList.Add(key, accountInfo);
                 ResetAccountListShow();
@@ -170,7 +170,7 @@ namespace PribeLor.SmartTvLobby.Manager
             {
                 signing = true;
                 lobbyAccount = AccountInfo.Clone(accountInfo);
-                lobbyAccount.deviceId = -1;
+                lobbyAccount.deviceId = AccountInfo.LOBBY_DEVICEID;
                 StartCoroutine(webData.UserSignIn(lobbyAccount, UserSignInEnd));
             }
         }
@@ -228,7 +228,7 @@ namespace PribeLor.SmartTvLobby.Manager
             {
                 UserSignIn(new AccountInfo()
                     {
-                        deviceId = -1,
+                        deviceId = AccountInfo.LOBBY_DEVICEID,
                         username = username,
                         password = password,
                         notShowErr = !configs.showAutoSignInError
@@ -241,11 +241,11 @@ namespace PribeLor.SmartTvLobby.Manager
             Log("RemoveAccountInfo");
             List<string> removeKey = new List<string>();
 
-            foreach (KeyValuePair<string, AccountInfo> AccountInfo in accountList)
+            foreach (KeyValuePair<string, AccountInfo> pair in accountList)
             {
-                if (AccountInfo.Value.deviceId == deviceId)
+                if (pair.Value.deviceId == deviceId)
                 {
-                    removeKey.Add(AccountInfo.Key);
+                    removeKey.Add(pair.Key);
                 }
             }
 
@@ -272,12 +272,12 @@ namespace PribeLor.SmartTvLobby.Manager
         public void ChangePassword(string username, string password)
         {
             Log(string.Format("ChangePassword : {0}", username));
-            foreach (KeyValuePair<string, AccountInfo> AccountInfo in accountList)
+            foreach (KeyValuePair<string, AccountInfo> pair in accountList)
             {
-                if (AccountInfo.Value.username == username)
+                if (pair.Value.username == username)
                 {
-                    AccountInfo.Value.password = password;
-                    Log("ChangePassword target : " + AccountInfo.Key);
+                    pair.Value.password = password;
+                    Log("ChangePassword target : " + pair.Key);
                 }
             }
         }
@@ -285,7 +285,7 @@ namespace PribeLor.SmartTvLobby.Manager
         public void GetAccountVerifiedStatus()
         {
             Log("GetAccountVerifiedStatus");
-            StartCoroutine(webData.ApiLobbyGetUserCommSnapshot(5, GetAccountVerifiedStatusEnd));
+            StartCoroutine(webData.ApiLobbyGetUserCommSnapshot((int)LobbyGetUserType.VerifiedStatus, GetAccountVerifiedStatusEnd));
         }
 
         private void ResetAccountListShow()
@@ -844,8 +844,8 @@ namespace PribeLor.SmartTvLobby.Manager
                 PlayerPrefs.SetString(configs.webDataKeys.prefKeyUsername, accountInfo.username);
                 PlayerPrefs.SetString(configs.webDataKeys.prefKeyPassword, accountInfo.password);
                 
-                RemoveAccountInfo(-1);
-                accountInfo.deviceId = -1;
+                RemoveAccountInfo(AccountInfo.LOBBY_DEVICEID);
+                accountInfo.deviceId = AccountInfo.LOBBY_DEVICEID;
                 string key = accountInfo.SaveKey;
 
                 if (accountList.ContainsKey(key))

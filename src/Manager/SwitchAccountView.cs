@@ -166,7 +166,7 @@ namespace PribeLor.SmartTvLobby.Manager {
 			// subscription behind.
 			core.OnUserSignInEndComplete += SwitchLobbyAccountSignInEndComplete;
 			core.UserSignIn(new AccountInfo {
-				deviceId = -1,
+				deviceId = AccountInfo.LOBBY_DEVICEID,
 				username = accountList[selectedIdx].username,
 				password = accountList[selectedIdx].password,
 			});
