@@ -14,7 +14,7 @@ namespace PribeLor.SmartTvLobby.Settings
 		public float Ratio{
 			get{
 				// Example: 1920 by 1080 gives about 1.78. A zero height gives Infinity or NaN.
-				return (float)this.width / (float)this.height;
+				return width / height;
 			}
 		}
 
@@ -24,7 +24,7 @@ namespace PribeLor.SmartTvLobby.Settings
 		/// </summary>
 		public Vector2 GUIScale{
 			get{
-				return new Vector2((float)Screen.width / (float)this.width , (float)Screen.height / (float)this.height);
+				return new Vector2((float)Screen.width / width , (float)Screen.height / height);
 			}
 		}
 	}
