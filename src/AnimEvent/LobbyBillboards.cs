@@ -418,7 +418,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
         /// </summary>
         public void ShowQRCode()
         {
-            if (Entry.ins.devices.Count >= 2)
+            if (Entry.ins.devices.Count >= Entry.MAX_DEVICE_COUNT)
             {
                 qrCode.enabled = false;
                 noQRCodeText.renderer.enabled = true;
@@ -427,7 +427,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
             {
                 noQRCodeText.renderer.enabled = false;
 
-                for ( int i = 0; i < 2; ++i )
+                for ( int i = 0; i < Entry.MAX_DEVICE_COUNT; ++i )
                 {
                     if ( !Entry.ins.devices.ContainsKey( i ) )
                     {

@@ -39,7 +39,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
             // The length is measured in bytes of the default encoding, not in characters.
             // Multibyte names are cut at byte 8, and a character split there is dropped.
             Byte[] buff = System.Text.Encoding.Default.GetBytes( name );
-            phoneText.text = ( buff.Length <= TEXT_LENGTH ) ? name : System.Text.Encoding.Default.GetString( buff, 0, 8 ).TrimEnd( '\uFFFD' ) + TEXT_END;
+            phoneText.text = ( buff.Length <= TEXT_LENGTH ) ? name : System.Text.Encoding.Default.GetString( buff, 0, TEXT_LENGTH ).TrimEnd( '\uFFFD' ) + TEXT_END;
 
             gameObject.SetActive( true );
         }

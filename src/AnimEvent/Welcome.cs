@@ -59,11 +59,11 @@ namespace PribeLor.SmartTvLobby.AnimEvent {
             
             // With two or more paired devices, the QR code is hidden and the no-QR label is shown
             // instead.
-            if(Entry.ins.devices.Count >= 2) {
+            if(Entry.ins.devices.Count >= Entry.MAX_DEVICE_COUNT) {
                 qrCode.gameObject.SetActive(false);
 
                 if(noQrCode) {
-                    Debug.Log("this.noQrCode58:" + Entry.ins.devices.Count + "+" + 2);
+                    Debug.Log("this.noQrCode58:" + Entry.ins.devices.Count + "+" + Entry.MAX_DEVICE_COUNT);
                     noQrCode.text = core.configs.languages.lobbyNoQRCode;
                     noQrCode.gameObject.SetActive(true);
                 }
@@ -73,15 +73,15 @@ namespace PribeLor.SmartTvLobby.AnimEvent {
 
             // Only slots 0 and 1 get a code. The code shown is for the first slot without a
             // device, so with only slot 0 taken, slot 1's code appears.
-            for(int i = 0; i < 2; i++) {
+            for(int i = 0; i < Entry.MAX_DEVICE_COUNT; i++) {
                 if(Entry.ins.devices.ContainsKey(i)) continue;
                 qrCode.material.mainTexture = ModuleUtility.ins.GetDevQREncode(i);
-                Debug.Log("qrCode.gameObject.SetActive(true):" + Entry.ins.devices.Count + "+" + 2);
+                Debug.Log("qrCode.gameObject.SetActive(true):" + Entry.ins.devices.Count + "+" + Entry.MAX_DEVICE_COUNT);
                 qrCode.gameObject.SetActive(true);
                 
                 
                 if(noQrCode) {
-                    Debug.Log("this.noQrCode71:" + Entry.ins.devices.Count + "+" + 2);
+                    Debug.Log("this.noQrCode71:" + Entry.ins.devices.Count + "+" + Entry.MAX_DEVICE_COUNT);
                     noQrCode.gameObject.SetActive(false);
                 }
                 
