@@ -1,5 +1,6 @@
 using PribeLor.SmartTvLobby.Gui;
 using PribeLor.SmartTvLobby.Manager;
+using UnityEngine;
 
 namespace PribeLor.SmartTvLobby.AnimEvent
 {
@@ -9,25 +10,25 @@ namespace PribeLor.SmartTvLobby.AnimEvent
     /// </summary>
     public class AdsImages : AnimEvent
     {
-        public UnityEngine.AnimationClip fadeIn;
-        public UnityEngine.AnimationClip fadeOut;
+        public AnimationClip fadeIn;
+        public AnimationClip fadeOut;
         public DrawTexture gui;
         private AdView _view;
-        private UnityEngine.Texture nextImage;
+        private Texture nextImage;
         private bool isEnd;
 
         private void Start()
         {
             // The view must be an AdView, or this cast throws; imagesEnd is read from it when the
             // show ends.
-            _view = (AdView) base.view;
+            _view = (AdView) view;
         }
 
-        public void Next(UnityEngine.Texture image)
+        public void Next(Texture image)
         {
             // Calls made while a fade is running are dropped, so an image passed mid-fade is never
             // shown.
-            if (base.animation.isPlaying) return;
+            if (animation.isPlaying) return;
 
             // The first image has nothing to fade out, so it goes straight in with a fade-in.
             if (gui.image == null)
@@ -62,7 +63,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
             else
             {
                 if (_view.imagesEnd != null) _view.imagesEnd();
-                base.OwnDestroy();
+                OwnDestroy();
             }
         }
     }

@@ -60,7 +60,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
         /// Plays the clip in reverse from its last frame; Sample applies that frame at once so the
         /// first rendered frame is the end pose.
         /// </summary>
-        public static void Backwind(UnityEngine.Animation anim, string clipName)
+        public static void Backwind(Animation anim, string clipName)
         {
             anim[clipName].speed = -1;
             anim[clipName].time = anim[clipName].length;
@@ -71,7 +71,7 @@ namespace PribeLor.SmartTvLobby.AnimEvent
         /// <summary>
         /// Uses the animation's default clip, so anim.clip must be set.
         /// </summary>
-        public static void Backwind(UnityEngine.Animation anim)
+        public static void Backwind(Animation anim)
         {
             Backwind(anim, anim.clip.name);
         }
@@ -79,13 +79,13 @@ namespace PribeLor.SmartTvLobby.AnimEvent
         /// <summary>
         /// Resets speed to 1, undoing an earlier Backwind on the same clip.
         /// </summary>
-        public static void Playback(UnityEngine.Animation anim, string clipName)
+        public static void Playback(Animation anim, string clipName)
         {
             anim[clipName].speed = 1;
             anim.Play(clipName);
         }
 
-        public static void Playback(UnityEngine.Animation anim)
+        public static void Playback(Animation anim)
         {
             Playback(anim, anim.clip.name);
         }

@@ -52,11 +52,11 @@ namespace PribeLor.SmartTvLobby.AnimEvent{
 		/// </summary>
 		private void CreateButton(){
 			
-			GameExistStatus GameExistStatus = GameExistStatus.NeverInstall;
+			GameExistStatus gameExistStatus = GameExistStatus.NeverInstall;
 			if(content != null){
 				// The install state is looked up by the package name of the game selected in the
 				// home view, not necessarily content's own entry.
-				GameExistStatus = ModuleUtility.ins.IsGameState(content.id, core.webData.gamelist[GameListType.AllGame].GetContent(core.GetViewManager<HomeView>(ViewLayer.Home).gameId).packageName);
+				gameExistStatus = ModuleUtility.ins.IsGameState(content.id, core.webData.gamelist[GameListType.AllGame].GetContent(core.GetViewManager<HomeView>(ViewLayer.Home).gameId).packageName);
 			}
 			btnIdx = 0;
 			
@@ -68,9 +68,9 @@ namespace PribeLor.SmartTvLobby.AnimEvent{
 			// Until game permissions have loaded, a fixed preload row is shown; once loaded, the
 			// row comes from the permission type.
 			if(WebData.gamePermissionStatus == ConnectStatus.Complete){
-				CreateNormalButton(GameExistStatus);
+				CreateNormalButton(gameExistStatus);
 			}else{
-				CreatePreloadButton(GameExistStatus);
+				CreatePreloadButton(gameExistStatus);
 			}
 			// Buttons are built hidden when another view is on top, so they do not show through
 			// it.
