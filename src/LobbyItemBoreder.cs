@@ -1,4 +1,5 @@
 using UnityEngine;
+using PribeLor.SmartTvLobby.Controller;
 
 /// <summary>
 /// A focus frame that slides and reshapes between targets by blending its mesh vertices over
@@ -36,7 +37,7 @@ public class LobbyItemBoreder : MonoBehaviour
 
     private void Awake()
     {
-        mesh = this.GetComponent<MeshFilter>().mesh;
+        mesh = GetComponent<MeshFilter>().mesh;
         // Reused buffer so each frame does not allocate a new vertex array.
         currentVertices = new Vector3[ mesh.vertices.Length ];
     }
@@ -74,10 +75,10 @@ public class LobbyItemBoreder : MonoBehaviour
             checkPos = true;
 
 			// A touch move waits for the slide to finish and then opens the next view.
-			if( PribeLor.SmartTvLobby.Controller.TouchController.ins.touchItem )
+			if( TouchController.ins.touchItem )
 			{
-				PribeLor.SmartTvLobby.Controller.TouchController.ins.touchItem = false;
-				PribeLor.SmartTvLobby.Controller.TouchController.ins.TouchNextView();
+				TouchController.ins.touchItem = false;
+				TouchController.ins.TouchNextView();
 			}
         }
     }

@@ -17,7 +17,7 @@ public class ShowFPS : MonoBehaviour {
 	private float min;
 	private float max;
 	
-	private float tmpTime;
+	private float elapsed;
 	
 	void Update()
 	{
@@ -26,17 +26,17 @@ public class ShowFPS : MonoBehaviour {
 			return;
 		}
 		
-		if(tmpTime > updateTime)
+		if(elapsed > updateTime)
 		{
 			// Uses one frame's delta rather than an average. Example: a 0.02 s frame gives 50.
 			fps = 1 / Time.deltaTime;
 			// Zero means not yet sampled, so the first reading seeds both min and max.
 			min = (min==0) ? fps : Mathf.Min(min,fps);
 			max = (max==0) ? fps : Mathf.Max(max,fps);
-			tmpTime = 0;
+			elapsed = 0;
 		}
 		
-		tmpTime += Time.deltaTime;
+		elapsed += Time.deltaTime;
 	}
 	
 	void  OnEnable()

@@ -107,8 +107,8 @@ namespace PribeLor.SmartTvLobby.Controller {
 		}
 
         public bool CheckTouchCanControl(ViewLayer currentView) {
-            for(int i = 0; i < this.touchCanControlView.Length; i++) {
-                if(currentView == this.touchCanControlView[i]) return true;
+            for(int i = 0; i < touchCanControlView.Length; i++) {
+                if(currentView == touchCanControlView[i]) return true;
             }
 
             return false;

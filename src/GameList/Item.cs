@@ -66,7 +66,7 @@ public class Item : MonoBehaviour {
 	}
 
 	private void Update() {
-		if (deform == false) return;
+		if (!deform) return;
 		// While deform is set, the four vertex fields are pushed to the mesh every frame, so the
 		// mesh must have exactly four vertices.
 		mesh.vertices = new Vector3[] { vertice0, vertice1, vertice2, vertice3 };
@@ -154,9 +154,9 @@ public class Item : MonoBehaviour {
 		loadFail.SetActive(false);
 		loading.SetActive(true);
 		ResourseManager.ins.loadImg(ImageType.GameList,
-									this.content.id,
-		                            this.content.imageVersion,
-		                            this.content.imageUrl,
+									content.id,
+		                            content.imageVersion,
+		                            content.imageUrl,
 		                            ShowImage, false, 0);
 	}
 

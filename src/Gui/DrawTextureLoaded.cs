@@ -26,7 +26,7 @@ namespace PribeLor.SmartTvLobby.Gui {
         /// Setting an image removes the loading indicator; later calls find it already gone.
         /// </summary>
         public void setImg(Texture img) {
-            this.image = img;
+            image = img;
             if(loading) {
                 Destroy(loading.gameObject);
             }

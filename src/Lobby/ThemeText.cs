@@ -47,7 +47,7 @@ namespace PribeLor.SmartTvLobby.Lobby
 
 		public void SetOem(string Text)
 		{
-			oem.renderer.material.color = UnityEngine.Color.gray;
+			oem.renderer.material.color = Color.gray;
 			oem.text = Text;
 		}
 
