@@ -129,11 +129,11 @@ namespace PribeLor.SmartTvLobby.Loading
             string aSign = string.Empty;
             if (listType == GameListType.AllGame)
             {
-                aSign = Paths.GetSign(new object[4] { Core.ins.OemCode, type, start, length });
+                aSign = Paths.GetSign(new object[] { Core.ins.OemCode, type, start, length });
             }
             else
             {
-                aSign = Paths.GetSign(new object[6] { Core.ins.OemCode, Core.ins.dyid, Core.ins.token, type, start, length });
+                aSign = Paths.GetSign(new object[] { Core.ins.OemCode, Core.ins.dyid, Core.ins.token, type, start, length });
             }
             string url = string.Format(Paths.apiUrl + Paths.apiGetGameList,
               Core.ins.OemCode, Core.ins.dyid, Core.ins.token, type, start, length, aSign);
@@ -272,8 +272,8 @@ namespace PribeLor.SmartTvLobby.Loading
         {
             yield return new WaitForSeconds(0.5f);
 
-            int int_OemCode = int.Parse(Core.ins.OemCode);
-            WWW www = new WWW(Paths.GetApiFullUrl(Paths.apiGetGameInfo, int_OemCode, gameId));
+            int oemCode = int.Parse(Core.ins.OemCode);
+            WWW www = new WWW(Paths.GetApiFullUrl(Paths.apiGetGameInfo, oemCode, gameId));
             NormalLog(Log.loadGameOverview, www.url);
             yield return www;
             if (string.IsNullOrEmpty(www.error))
@@ -411,16 +411,16 @@ namespace PribeLor.SmartTvLobby.Loading
                     for (int i = 0; i < list.Count; i++)
                     {
                         adBillboardData[i].slot = list[i][Keys.responseAdSlot].AsInt;
-                        adBillboardData[i].imageUrl = (string)list[i][Keys.responseImageUrl];
+                        adBillboardData[i].imageUrl = list[i][Keys.responseImageUrl];
                         adBillboardData[i].imageVersion = list[i][Keys.responseImageVersion].AsInt;
                         int type = list[i][Keys.responseAdType].AsInt;
                         adBillboardData[i].type = (AdBillboardType)(System.Enum.IsDefined(typeof(AdBillboardType), type) ? type : -1);
-                        JSONNode adOptionString = JSONNode.Parse((string)list[i][Keys.responseAdOptions]);
-                        adBillboardData[i].gameId = (string)adOptionString[Keys.responseAdGameId];
-                        string response_jumppage = (string)adOptionString[Keys.responseAdJumppage];
+                        JSONNode adOptionString = JSONNode.Parse(list[i][Keys.responseAdOptions]);
+                        adBillboardData[i].gameId = adOptionString[Keys.responseAdGameId];
+                        string response_jumppage = adOptionString[Keys.responseAdJumppage];
                         adBillboardData[i].jumpPage = (ViewLayer)(string.IsNullOrEmpty(response_jumppage) ? ViewLayer.None :
                             System.Enum.Parse(typeof(ViewLayer), response_jumppage, true));
-                        string response_lobbyMenu = (string)adOptionString[Keys.responseAdLobbyMenu];
+                        string response_lobbyMenu = adOptionString[Keys.responseAdLobbyMenu];
                         adBillboardData[i].lobbyMenu = (LobbyMenuId)(string.IsNullOrEmpty(response_lobbyMenu) ? LobbyMenuId.None :
                             System.Enum.Parse(typeof(LobbyMenuId), response_lobbyMenu, true));
                         adBillboardData[i].detailList.Clear();
@@ -429,7 +429,7 @@ namespace PribeLor.SmartTvLobby.Loading
                             JSONArray detail = list[i][Keys.responseAdDetailList].AsArray;
                             for (int j = 0; j < detail.Count; j++)
                             {
-                                adBillboardData[i].detailList.Add((string)detail[j][Keys.responseImageUrl]);
+                                adBillboardData[i].detailList.Add(detail[j][Keys.responseImageUrl]);
                             }
                         }
                     }
@@ -463,13 +463,13 @@ namespace PribeLor.SmartTvLobby.Loading
                 for (int i = 0; i < list.Count; i++)
                 {
                     contents[i] = new GameListContent();
-                    contents[i].id = (string)list[i][Keys.responseGameId];
+                    contents[i].id = list[i][Keys.responseGameId];
                     NormalLog("Gamelist gameid : {0} {1} {2} {3}", list[i][Keys.responseGameId], list[i][Keys.responseGameId].Value, list[i][Keys.responseGameId].AsInt, contents[i].id);
                     int gameType = list[i][Keys.responseGameType].AsInt;
                     contents[i].type = (GameType)((gameType < gameTypes) && (gameType >= 0) ? gameType : (int)GameType.Other);
-                    contents[i].name = (string)list[i][Keys.responseGameName];
-                    contents[i].packageName = (string)list[i][Keys.responseGamePackageName];
-                    contents[i].imageUrl = (string)list[i][Keys.responseImageUrl];
+                    contents[i].name = list[i][Keys.responseGameName];
+                    contents[i].packageName = list[i][Keys.responseGamePackageName];
+                    contents[i].imageUrl = list[i][Keys.responseImageUrl];
                     contents[i].imageVersion = list[i][Keys.responseImageVersion].AsInt;
                 }
                 gamelist[type].Set((ConnectStatus)jsonNode[Keys.responseStatus].AsInt, jsonNode[Keys.responseListCount].AsInt, contents);
@@ -504,15 +504,15 @@ namespace PribeLor.SmartTvLobby.Loading
                     return true;
                 }
 
-                content.name = (string)jsonNode[Keys.responseGameName];
-                content.id = (string)jsonNode[Keys.responseGameId];
-                content.description = (string)jsonNode[Keys.responseGameDescription];
-                content.details = (string)jsonNode[Keys.responseGameDetails];
-                content.developer = (string)jsonNode[Keys.responseGameDeveloper];
-                content.developerUrl = (string)jsonNode[Keys.responseGameDeveloperUrl];
-                content.comment = (string)jsonNode[Keys.responseGameComment];
+                content.name = jsonNode[Keys.responseGameName];
+                content.id = jsonNode[Keys.responseGameId];
+                content.description = jsonNode[Keys.responseGameDescription];
+                content.details = jsonNode[Keys.responseGameDetails];
+                content.developer = jsonNode[Keys.responseGameDeveloper];
+                content.developerUrl = jsonNode[Keys.responseGameDeveloperUrl];
+                content.comment = jsonNode[Keys.responseGameComment];
                 content.rated = jsonNode[Keys.responseGameRated].AsInt;
-                content.imageUrl = (string)jsonNode[Keys.responseImageUrl];
+                content.imageUrl = jsonNode[Keys.responseImageUrl];
                 content.imageVersion = jsonNode[Keys.responseImageVersion].AsInt;
                 content.timestamp = jsonNode[Keys.responseTimestamp].AsInt;
 
@@ -520,7 +520,7 @@ namespace PribeLor.SmartTvLobby.Loading
                 for (int c = 0; c < content.captures.Length; c++)
                 {
                     content.captures[c] = new GameOverviewCapture();
-                    content.captures[c].url = (string)jsonNode[Keys.responseGameCaptures][c][Keys.responseGameCaptureUrl];
+                    content.captures[c].url = jsonNode[Keys.responseGameCaptures][c][Keys.responseGameCaptureUrl];
                     content.captures[c].version = jsonNode[Keys.responseGameCaptures][c][Keys.responseGameCaptureVersion].AsInt;
                 }
 
@@ -570,24 +570,24 @@ namespace PribeLor.SmartTvLobby.Loading
 
                 GamePermissionContent content;
 
-                string tmp_rantlist_id = string.Empty;
+                string rantlistId = string.Empty;
                 JSONArray list = jsonNode[Keys.responseRantlist].AsArray;
                 for (int i = 0; i < list.Count; i++)
                 {
-                    tmp_rantlist_id = (string)list[i][Keys.responseRantlistId];
+                    rantlistId = list[i][Keys.responseRantlistId];
 
                     content = new GamePermissionContent();
-                    content.id = tmp_rantlist_id;
+                    content.id = rantlistId;
                     content.permission = (PermissionType)list[i][Keys.responsePermissionStatus].AsInt;
                     content.remainingTime = Mathf.CeilToInt(list[i][Keys.responsePermissionRemainingTime].AsFloat / 24f); //小時 換算 天
 
-                    if (gamePermissions.ContainsKey(tmp_rantlist_id))
+                    if (gamePermissions.ContainsKey(rantlistId))
                     {
-                        gamePermissions[tmp_rantlist_id] = content;
+                        gamePermissions[rantlistId] = content;
                     }
                     else
                     {
-                        gamePermissions.Add(tmp_rantlist_id, content);
+                        gamePermissions.Add(rantlistId, content);
                     }
                 }
 
@@ -742,7 +742,7 @@ namespace PribeLor.SmartTvLobby.Loading
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 Core.Log("484 GamePinned");
-                string aSign = Paths.GetSign(new object[3] { Core.ins.dyid, gameId, Core.ins.token });
+                string aSign = Paths.GetSign(new object[] { Core.ins.dyid, gameId, Core.ins.token });
                 string aUrl = string.Format(Paths.apiUrl + Paths.apiLaddFavoriteGame,
                   Core.ins.dyid, gameId, Core.ins.token, aSign);
                 WWW www = new WWW(aUrl);
@@ -769,7 +769,7 @@ namespace PribeLor.SmartTvLobby.Loading
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 Core.Log("577 KIM GameDeletePinned");
-                string aSign = Paths.GetSign(new object[3] { Core.ins.dyid, gameId, Core.ins.token });
+                string aSign = Paths.GetSign(new object[] { Core.ins.dyid, gameId, Core.ins.token });
                 string aUrl = string.Format(Paths.apiUrl + Paths.apiRemoveFavoriteGame,
                   Core.ins.dyid, gameId, Core.ins.token, aSign);
                 WWW www = new WWW(aUrl);
