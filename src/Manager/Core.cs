@@ -654,11 +654,11 @@ namespace PribeLor.SmartTvLobby.Manager
             {
                 GetViewManager<GameOverviewView>(ViewLayer.GameOverview).loadImg();
             }
-            else if (ins.currentView == ViewLayer.Welcome)
+            else if (currentView == ViewLayer.Welcome)
             {
                 GetViewManager<Welcome>(ViewLayer.Welcome).ReLoadWelcome();
             }
-            else if (ins.currentView == ViewLayer.Connect)
+            else if (currentView == ViewLayer.Connect)
             {
                 GetViewManager<ConnectView>(ViewLayer.Connect).ReLoadConnect();
             }      
